@@ -1,0 +1,186 @@
+using UnityEngine;
+
+/// <summary>
+/// Capture-progress variant: the player has to stay inside the herd trigger for capturingTime
+/// seconds to fill the slider.
+/// </summary>
+public class VitalSigns : MonoBehaviour {
+
+	private bool isCapturing											= false;
+	private bool suspendDeath											= false;
+	private bool isWaitingForRestart									= false;
+
+	public float capturingTime											= 5.0f;
+	public float dieTime 												= 15f;
+	public float failDelay												= 4;
+	public float winDelay												= 2;
+	public bool canDie													= true;
+	public float decayTime 												= 10f;
+
+	private float time													= 0;
+	private float capturingStart 										= 0f;
+	private MainCamera mainCamera;
+	public UISpringPanel gameOverPanel;
+	public UISpringPanel capturePanel;
+	public UISpringPanel restartPanel;
+	public UISlider captureProgress;
+
+	// Use this for initialization
+	void 	Start () 
+	{
+		suspendDeath													= false;
+		isCapturing 													= false;
+		// Unlike SwimInteraction this reset runs only in Start, so disabling and re-enabling the
+		// object keeps the old timers.
+		capturingStart													= time = 0;
+	}
+	
+	// Update is called once per frame
+	void 	Update () {
+
+		CheckSwimmerState();
+	}
+
+	void 	Reset()
+	{
+		suspendDeath													= false;
+		isCapturing 													= false;
+		capturingStart 													= time = 0;
+		restartPanel.colapse();
+		gameOverPanel.colapse();
+
+		GetComponent<SwimCameraController>().Reset();
+	}
+
+	void 	CheckSwimmerState()
+	{
+		CheckIfDead ();
+		CheckIfCapturing ();
+		// The restart check shares the death timer, so the restart panel uses time that kept
+		// counting from the start of the swim.
+		CheckForReset();
+	}
+
+	void 	CheckIfCapturing() 
+	{
+		if (isCapturing) 
+		{
+			capturingStart 												+= Time.deltaTime;
+			// Example: with capturingTime 5, after 2.5 seconds inside the trigger the slider reads
+			// 0.5.
+			captureProgress.sliderValue = Mathf.Clamp01(capturingStart / capturingTime);
+
+			// Clamp01 returns exactly 1 once capturingStart reaches capturingTime, so the equality
+			// test is reached.
+			if (captureProgress.sliderValue == 1)
+				OnCaptureDone();
+		} 
+		else if (captureProgress.sliderValue > 0) 
+		{
+			// Decay is scaled by capturingTime over decayTime, so a full bar drains in decayTime
+			// seconds: 10 with the defaults.
+			capturingStart 												-= Time.deltaTime * (capturingTime / decayTime);
+			captureProgress.sliderValue = Mathf.Clamp01(capturingStart / capturingTime);
+
+			// capturingStart can go below zero here, so the next capture starts slightly behind.
+			if (captureProgress.sliderValue == 0)
+				capturePanel.colapse();
+		}
+	}
+
+	void	CheckForReset()
+	{
+		if (isWaitingForRestart) 
+		{
+			time 														+= Time.deltaTime;
+
+			if (time >= winDelay) 
+			{
+				restartPanel.expand();
+			}
+		}
+	}
+
+	void 	CheckIfDead() 
+	{
+		if (canDie && !suspendDeath) 
+		{
+			time 														+= Time.deltaTime;
+
+			// Nothing stops the timer here, so the game-over panel is expanded again on every
+			// frame after dieTime.
+			if (time >= dieTime)
+			{
+				gameOverPanel.expand();
+				capturePanel.colapse();
+			}
+		}
+	}
+
+	void 	Bind ()
+	{
+		mainCamera 														= CameraManager.Get.MainCamera;
+		
+		if (mainCamera) 
+		{
+			mainCamera.onTap											+= new MainCamera.OnTapHandler (OnTapToReset);
+			mainCamera.onSwipe											+= new MainCamera.OnSwipeHandler(OnSwipeSkip);
+		}
+	}
+
+	void 	Unbind()
+	{
+		// Clears every pending Invoke on this component as well as the gesture handlers.
+		CancelInvoke ();
+
+		if (mainCamera)
+		{
+			mainCamera.onTap											-= new MainCamera.OnTapHandler (OnTapToReset);
+			mainCamera.onSwipe											-= new MainCamera.OnSwipeHandler (OnSwipeSkip);
+		}
+	}
+
+	void 	OnSwipeSkip (SwipeGesture gesture)
+	{
+		Debug.Log ("OnSwipeSkip@SwimInteraction");
+	}
+
+	void 	OnTapToReset(TapGesture gesture)
+	{
+		Debug.Log ("OnTapToReset@SwimInteraction");
+	}
+
+	void 	OnCaptureDone ()
+	{
+		Debug.Log("Capture succesfull ! Go to next frame");
+
+		isCapturing 													= false;
+		// Stopping death makes time freeze, so the restart panel opens straight away if time is
+		// already past winDelay.
+		isWaitingForRestart												= true;
+		suspendDeath 													= true;
+
+		capturePanel.colapse();
+	}
+
+	void 	OnTriggerEnter (Collider other)
+	{
+		if (other.name == "SwimingScene-HippoHerd") 
+		{
+			isCapturing 												= true;
+			capturePanel.expand();
+
+			Debug.Log ("Suspicious OnTriggerEnter occured");
+		}
+	}
+
+	void 	OnTriggerExit (Collider other)
+	{
+		if (other.name == "SwimingScene-HippoHerd") 
+		{
+			isCapturing 												= false;
+
+			Debug.Log ("Suspicious OnTriggerLeave occured");
+		}
+	}
+}
