@@ -6,7 +6,7 @@ using UnityEngine;
 
 #endregion
 
-public abstract class Item : MonoBehaviour {
+public abstract class Item : MonoBehaviour, IItem {
   public enum State {
     COMMING_SOON,
     DOWNLOAD,

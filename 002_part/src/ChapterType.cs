@@ -1,0 +1,6 @@
+public enum ChapterType
+{
+	PROLOGUE,
+	CHAPTER,
+	EPILOGUE
+}

@@ -1,0 +1,6 @@
+using System;
+
+[Serializable]
+public class Checkpoint {
+  public float time;
+}

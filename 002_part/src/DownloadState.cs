@@ -1,0 +1,9 @@
+public enum DownloadState {
+	EXPANDING,
+	WAITING,
+	INPROGRESS,
+	DOWNLOAD,
+	INCOMPLETE,
+	ERROR,
+	DONE
+}

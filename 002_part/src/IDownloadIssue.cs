@@ -1,0 +1,7 @@
+/// <summary>
+/// A downloaded issue that Timeline can open.
+/// </summary>
+public interface IDownloadIssue
+{
+    void Read();
+}

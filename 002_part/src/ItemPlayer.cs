@@ -1,0 +1,5 @@
+public class ItemPlayer : Item {
+  public override bool isType(ItemType type) {
+    return type == ItemType.PLAYER;
+  }
+}

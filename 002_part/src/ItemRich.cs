@@ -1,0 +1,5 @@
+public class ItemRich : Item {
+  public override bool isType(ItemType type) {
+    return type == ItemType.RICH;
+  }
+}

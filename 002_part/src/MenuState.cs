@@ -1,0 +1,7 @@
+public enum MenuState
+{
+	HIDE,
+	HUB,
+	CONTENT,
+	PLAYER
+}

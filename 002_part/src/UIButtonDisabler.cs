@@ -1,0 +1,3 @@
+/// <summary>A button that DownloadIssuePanel turns off while resuming is not possible.</summary>
+public class UIButtonDisabler : UIButton {
+}

@@ -1,0 +1,7 @@
+public class UISpringPanel : UITweenable
+{
+	public void expand ()
+	{
+		expand (false);
+	}
+}

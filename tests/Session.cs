@@ -1,0 +1,36 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Runs the example's start in-process: its scenes, its build list and its commands, and keeps what it printed.
+static class Session {
+  public static string Run(string scenes, string script, Dictionary<string, string> options = null) {
+    var output = new StringBuilder();
+    Host.Reset();
+    Host.Output = line => output.AppendLine(line);
+    string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+    Application.persistentDataPath = Path.Combine(dir, "persistent");
+    Application.temporaryCachePath = Path.Combine(dir, "cache");
+    Scenes.Register(options ?? new Dictionary<string, string>());
+    Host.SetBuildList(scenes.Split(' '));
+    foreach (string line in script.Split('\n')) {
+      if (!Commands.Execute(line)) break;
+    }
+    return output.ToString();
+  }
+
+  // Asserts that the parts appear in this order.
+  public static void InOrder(string output, params string[] parts) {
+    int at = 0;
+    foreach (string part in parts) {
+      int found = output.IndexOf(part, at, StringComparison.Ordinal);
+      Assert.True(found >= 0, "expected '" + part + "' after position " + at + " in:\n" + output);
+      at = found + part.Length;
+    }
+  }
+}
