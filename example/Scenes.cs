@@ -24,7 +24,17 @@ public static partial class Scenes {
       string name = "frame" + i;
       Host.RegisterScene(name, () => PlainFrame(name));
     }
+    RegisterPlayer();
+    RegisterMiniGames();
+    RegisterEffects();
   }
+
+  // Each job's part of the scenes stands in a file of its own (Scenes.*.cs).
+  static partial void RegisterPlayer();
+  static partial void RegisterMiniGames();
+  static partial void RegisterEffects();
+  static partial void HubUI(MenuManager menu);
+  static partial void LanguageUI(GameObject uiRoot);
 
   static GameObject Make(string name, Transform parent = null, int layer = 0) {
     var go = new GameObject(name);
@@ -128,6 +138,8 @@ public static partial class Scenes {
     menu.loading.timeline = menu.timeline;
     menu.loading.catalogUrl = Option("catalog", "");
     menu.loading.enabled = false;
+    HubUI(menu);
+    LanguageUI(root);
   }
 
   // A plain frame: a FrameCamera whose clip plays once, with a preloadNext() event half-way.
