@@ -26,12 +26,14 @@ public static partial class Scenes {
     }
     RegisterPlayer();
     RegisterMiniGames();
+    RegisterGames();
     RegisterEffects();
   }
 
   // Each job's part of the scenes stands in a file of its own (Scenes.*.cs).
   static partial void RegisterPlayer();
   static partial void RegisterMiniGames();
+  static partial void RegisterGames();
   static partial void RegisterEffects();
   static partial void HubUI(MenuManager menu);
   static partial void LanguageUI(GameObject uiRoot);
