@@ -121,6 +121,8 @@ public static partial class Scenes {
     var menu = root.AddComponent<MenuManager>();
     menu.menuePanel = Add<UIDropDownPanel>("Menu", root.transform, UILayer);
     menu.chapterPanel = Make("ChapterPanel", menu.menuePanel.transform, UILayer);
+    menu.chapterPanel.transform.localPosition = new Vector3(0, 0, 10);
+    menu.chapterPanel.AddComponent<BoxCollider>().size = new Vector3(2, 2, 1);
     menu.titleLabel = Add<UILabel>("Title", menu.menuePanel.transform, UILayer).gameObject;
     var hubButton = Add<UIButton>("HubButton", menu.menuePanel.transform, UILayer);
     hubButton.onClick.Add(new EventDelegate(menu, "onGoToHub"));

@@ -1,0 +1,29 @@
+using UnityEngine;
+using Xunit;
+
+// Job 4: the drop-down menu while reading.
+public class MenuTests {
+  [Fact]
+  public void TapsToggleTheMenuSwipesCollapseItAndUiHitsLeaveIt() {
+    string output = Session.Run("main frame1",
+      "wait 0.5\ntap 10 10\nwait 0.5\nshow Menu\ntap 512 384\nwait 0.5\nshow Menu\nswipe left\nwait 0.5\nshow Menu\ntap 10 10\nwait 0.5\nshow Menu\n" +
+      "tap 10 10\nwait 0.5\nshow Menu");
+    string[] shows = output.Split("> show Menu");
+    Assert.Equal(6, shows.Length);
+    Assert.Contains("Menu | UIDropDownPanel", shows[1]);
+    Assert.Contains("ChapterPanel", shows[1]);
+    Assert.Contains("NavigationProgress", shows[1]);
+    Assert.DoesNotContain("Title", shows[1]);
+    Assert.Contains("Menu | UIDropDownPanel", shows[2]);
+    Assert.DoesNotContain("Menu | UIDropDownPanel", shows[3]);
+    Assert.DoesNotContain("Menu | UIDropDownPanel", shows[4]);
+    Assert.Contains("Menu | UIDropDownPanel", shows[5]);
+  }
+
+  [Fact]
+  public void APhoneMovesTheChapterPanelAndTheUiHeightFollowsTheScreen() {
+    Session.Run("main frame1", "set screen 800 480 160\nwait 0.5");
+    Assert.Equal(480, GameObject.Find("UI Root").GetComponent<UIRoot>().manualHeight);
+    Assert.Equal(-50f, GameObject.Find("UI Root").transform.Find("Menu/ChapterPanel").localPosition.x);
+  }
+}
