@@ -68,6 +68,10 @@ public static class Commands {
   static void Set(string[] a) {
     switch (a[1]) {
       case "platform": Application.platform = (RuntimePlatform) Enum.Parse(typeof(RuntimePlatform), a[2], true); break;
+      case "gyro":
+        SystemInfo.supportsGyroscope = a.Length > 4;
+        if (a.Length > 4) Input.SetGyro(new Vector3(F(a[2]), F(a[3]), F(a[4])));
+        break;
       case "language": Application.systemLanguage = (SystemLanguage) Enum.Parse(typeof(SystemLanguage), a[2], true); break;
       case "screen":
         Screen.width = int.Parse(a[2]);
@@ -104,6 +108,8 @@ public static class Commands {
       sb.Append(" | " + c.GetType().Name);
       if (c is Behaviour && !((Behaviour) c).enabled) sb.Append(" off");
       if (c is Renderer && !((Renderer) c).enabled) sb.Append(" off");
+      if (c is Renderer && ((Renderer) c).sortingLayerName != "Default") sb.Append(" layer=" + ((Renderer) c).sortingLayerName);
+      if (c is FrameObject && ((FrameObject) c).isTriggerEnabled()) sb.Append(" trigger");
       Describe(c, sb);
     }
     Host.Write(sb.ToString());
@@ -115,6 +121,7 @@ public static class Commands {
     if (c is UILabel) sb.AppendFormat(inv, " \"{0}\" {1}", ((UILabel) c).text, ((UILabel) c).color);
     else if (c is UISprite) sb.AppendFormat(inv, " {0} fill={1:0.##}", ((UISprite) c).spriteName, ((UISprite) c).fillAmount);
     else if (c is UITexture) sb.Append(" " + (((UITexture) c).mainTexture != null ? ((UITexture) c).mainTexture.name : "none"));
+    else if (c is Renderer && ((Renderer) c).material != null) sb.Append(" " + ((Renderer) c).material.name);
     else if (c is UIToggle) sb.Append(" " + ((UIToggle) c).value);
     else if (c is UIProgressBar) sb.AppendFormat(inv, " {0:0.###}", ((UIProgressBar) c).value);
     else if (c is Animation) {

@@ -84,7 +84,6 @@ public static partial class Scenes {
     Camera hud = Add<Camera>("HUD Camera");
     hud.cullingMask = 1;
     hud.gameObject.AddComponent<AudioListener>().enabled = false;
-    hud.gameObject.SetActive(false);
 
     var main = Make("Main").AddComponent<Main>();
     int runTest;

@@ -9,13 +9,26 @@ using Xunit;
 
 // Runs the example's start in-process: its scenes, its build list and its commands, and keeps what it printed.
 static class Session {
+  // The tests' blocked threads must not starve the downloads' reads.
+  static Session() { System.Threading.ThreadPool.SetMinThreads(16, 16); }
+
   public static string Run(string scenes, string script, Dictionary<string, string> options = null) {
     var output = new StringBuilder();
     Host.Reset();
     Host.Output = line => output.AppendLine(line);
     string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
-    Application.persistentDataPath = Path.Combine(dir, "persistent");
+    string saved;
+    Application.persistentDataPath = options != null && options.TryGetValue("persistent", out saved) ? saved : Path.Combine(dir, "persistent");
     Application.temporaryCachePath = Path.Combine(dir, "cache");
+    // The device as each test finds it.
+    Application.systemLanguage = SystemLanguage.English;
+    Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+    SystemInfo.supportsGyroscope = false;
+    Screen.width = 1024;
+    Screen.height = 768;
+    Screen.dpi = 132;
+    Input.SetMousePosition(0, 0);
+    Input.SetAcceleration(Vector3.zero);
     Scenes.Register(options ?? new Dictionary<string, string>());
     Host.SetBuildList(scenes.Split(' '));
     foreach (string line in script.Split('\n')) {

@@ -185,7 +185,7 @@ public class InteractionSwipe : InteractionBase
         cameraManager.MainCamera.onTap -= OnTapWithJupm;
         // A tap continues in the non-jump direction: forward when jump is reversed, back when jump
         // is forward.
-        Contiune(!forwardJump);
+        Contiune(forwardJump);
     }
 
 

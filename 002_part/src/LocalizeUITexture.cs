@@ -19,7 +19,7 @@ public class LocalizeUITexture : MonoBehaviour
 	void OnLocalize (DynamicLocalization loc)
 	{
 		// Skips the texture swap when the language has not changed since the last localize.
-		if (mLanguage != loc.currentLanguage)
+		if (mStarted && mLanguage != loc.currentLanguage)
 			Localize();
 	}
 	

@@ -85,6 +85,7 @@ public class MenuManager : MonoBehaviour
 	
 	private void onContent ()
 	{
+		NGUITools.SetActive (hubButton, true);
 		NGUITools.SetActive (titleLabel, false);
 		NGUITools.SetActive (chapterPanel, true );
 		
@@ -94,6 +95,7 @@ public class MenuManager : MonoBehaviour
 	}
 	private void onPlayer ()
 	{
+		NGUITools.SetActive (hubButton, true);
 		NGUITools.SetActive (chapterPanel, false);
 		NGUITools.SetActive (navigationProgress.gameObject, false);
 		navigationProgress.Clear();

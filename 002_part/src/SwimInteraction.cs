@@ -88,8 +88,6 @@ public class SwimInteraction : InteractionBase {
 			// Fail can no longer fire.
 			time 														+= Time.deltaTime;
 
-			// Fail does not set suspendDeath, so once time reaches dieTime it runs again on every
-			// frame that follows.
 			if (time >= dieTime)
 				Fail();
 		}
@@ -140,6 +138,7 @@ public class SwimInteraction : InteractionBase {
 	void 	Fail()
 	{
 		Debug.Log ("Fail @ SwimInteraction");
+		suspendDeath 													= true;
 
 		Unbind ();
 

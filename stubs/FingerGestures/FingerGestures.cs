@@ -21,7 +21,7 @@ public static class FingerGestures {
     var done = new HashSet<GameObject>();
     foreach (T c in Object.FindObjectsOfType<T>())
       if (c && c.enabled && c.gameObject.activeInHierarchy && done.Add(c.gameObject))
-        c.gameObject.SendMessage(message, gesture, SendMessageOptions.DontRequireReceiver);
+        c.gameObject.SendMessage((c as GestureRecognizer)?.EventMessageName ?? message, gesture, SendMessageOptions.DontRequireReceiver);
   }
 }
 
@@ -35,10 +35,11 @@ public class FingerDownEvent : FingerEvent { }
 public class FingerUpEvent : FingerEvent { }
 public class FingerMotionEvent : FingerEvent { }
 
-public class SwipeRecognizer : MonoBehaviour { }
-public class TapRecognizer : MonoBehaviour { }
-public class DragRecognizer : MonoBehaviour { }
-public class PointCloudRegognizer : MonoBehaviour { }
+public class GestureRecognizer : MonoBehaviour { public string EventMessageName; }
+public class SwipeRecognizer : GestureRecognizer { }
+public class TapRecognizer : GestureRecognizer { }
+public class DragRecognizer : GestureRecognizer { }
+public class PointCloudRegognizer : GestureRecognizer { }
 public class FingerDownDetector : MonoBehaviour { }
 public class FingerUpDetector : MonoBehaviour { }
 public class FingerMotionDetector : MonoBehaviour { }

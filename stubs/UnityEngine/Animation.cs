@@ -143,6 +143,7 @@ namespace UnityEngine {
         if (m.GetParameters().Length == 1) {
           Type p = m.GetParameters()[0].ParameterType;
           arg = p == typeof(string) ? e.stringParameter : p == typeof(float) ? e.floatParameter : p == typeof(int) ? (object) e.intParameter
+            : p.IsEnum ? Enum.ToObject(p, e.intParameter)
             : p == typeof(AnimationEvent) ? e : (object) e.objectReferenceParameter;
         }
         Messages.Send(b, e.functionName, arg, true);

@@ -38,6 +38,7 @@ namespace UnityEngine {
     }
 
     public static void Step(float dt) {
+      if (WWW.pending > 0) System.Threading.Thread.Sleep((int) (dt * 1000));
       Time.deltaTime = dt;
       Time.time += dt;
       Time.frameCount++;
@@ -65,10 +66,10 @@ namespace UnityEngine {
       RunCoroutines(true);
       ProgressLoads();
       foreach (Object o in destroyQueue.ToList()) {
+        destroyQueue.Remove(o);
         if (o is GameObject && !o.destroyed && ReferenceEquals(((GameObject) o).transform.parent, null)) Write("Destroyed " + o.name);
         DestroyNow(o);
       }
-      destroyQueue.Clear();
       Input.EndFrame();
     }
 

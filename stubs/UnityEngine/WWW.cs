@@ -11,6 +11,7 @@ namespace UnityEngine {
     static readonly HttpClient http = new HttpClient();
     readonly CancellationTokenSource cts = new CancellationTokenSource();
     volatile bool done;
+    internal static int pending;
     volatile float mProgress;
     byte[] data;
     AssetBundle bundle;
@@ -28,6 +29,7 @@ namespace UnityEngine {
 
     WWW(string url, string cacheFile) {
       this.url = url;
+      Interlocked.Increment(ref pending);
       Task.Run(() => Fetch(cacheFile));
     }
 
@@ -51,6 +53,7 @@ namespace UnityEngine {
       }
       mProgress = 1;
       done = true;
+      Interlocked.Decrement(ref pending);
     }
 
     async Task Download() {
