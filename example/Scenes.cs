@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 
 public static partial class Scenes {
@@ -24,6 +25,7 @@ public static partial class Scenes {
       string name = "frame" + i;
       Host.RegisterScene(name, () => PlainFrame(name));
     }
+    Host.RegisterScene("jump", () => PlainFrame("jump", 0.5f, "gotoFrame:1"));
     RegisterPlayer();
     RegisterMiniGames();
     RegisterGames();
@@ -145,12 +147,12 @@ public static partial class Scenes {
     LanguageUI(root);
   }
 
-  // A plain frame: a FrameCamera whose clip plays once, with a preloadNext() event half-way.
-  static void PlainFrame(string name) {
+  // A plain frame: a FrameCamera whose clip plays once, with a preloadNext() event and the events given.
+  static void PlainFrame(string name, params object[] events) {
     GameObject root = Make(name);
     root.AddComponent<Camera>();
     root.AddComponent<FrameCamera>().preloadNextTime = 0.5f;
-    Clip(root.AddComponent<Animation>(), name + "-anim", 1.5f, WrapMode.Once, 1f, "preloadNext");
+    Clip(root.AddComponent<Animation>(), name + "-anim", 1.5f, WrapMode.Once, new object[] { 1f, "preloadNext" }.Concat(events).ToArray());
     GameObject art = Make(name + "-art", root.transform);
     art.AddComponent<Renderer>();
     art.AddComponent<FrameObject>();

@@ -30,6 +30,12 @@ public class ReadingTests {
   }
 
   [Fact]
+  public void AnAnimationEventJumpsToTheFrameItNames() {
+    string output = Session.Run("main frame1 frame2 jump", "wait 2\nswipe left\nwait 1.2\nswipe left\nwait 3\nswipe left\nwait 2");
+    Session.InOrder(output, "Transition: frame2 -> jump", "Load frame [1] ,isPreload: False", "Transition: jump -> frame1");
+  }
+
+  [Fact]
   public void TestRunWalksEveryFrameForwardAndBack() {
     string output = Session.Run("main frame1 frame2 frame3", "wait 30",
       new System.Collections.Generic.Dictionary<string, string> { { "runTest", "2" } });
