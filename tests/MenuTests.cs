@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -18,6 +21,15 @@ public class MenuTests {
     Assert.DoesNotContain("Menu | UIDropDownPanel", shows[3]);
     Assert.DoesNotContain("Menu | UIDropDownPanel", shows[4]);
     Assert.Contains("Menu | UIDropDownPanel", shows[5]);
+  }
+
+  [Fact]
+  public void InThePlayerTheMenuShowsThePlayerState() {
+    string menu = Session.Run("main player", "wait 0.5\ntap 10 10\nwait 0.5\nshow Menu",
+      new Dictionary<string, string> { { "playlist", Path.Combine(AppContext.BaseDirectory, "data", "playlist.json") } }).Split("> show Menu")[1];
+    Assert.Contains("Title", menu);
+    Assert.DoesNotContain("ChapterPanel", menu);
+    Assert.DoesNotContain("NavigationProgress", menu);
   }
 
   [Fact]
