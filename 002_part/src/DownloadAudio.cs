@@ -2,10 +2,8 @@ using System;
 using UnityEngine;
 
 /// <summary>Downloads a track into WWWCache, where DownloadAudioWidget plays it from.</summary>
-public class DownloadAudio : AbstractDownloadConfig {
+public class DownloadAudio : DownloadBundle {
 	protected Action<AudioClip> onAudio;
-	protected string hash;
-	protected bool fromCache;
 
 	public DownloadAudio(string url, int version,
 		Action<AudioClip> onAudio,
@@ -14,14 +12,10 @@ public class DownloadAudio : AbstractDownloadConfig {
 		long usize = 0,
 		string hash = null,
 		string context = null)
-		: base (url, version, showWarningForCellural) {
+		: base (url, version, null, showWarningForCellural, size, usize, hash, context) {
 
 		this.onAudio = onAudio;
 		this.preloadMode = onAudio == null;
-		this.size = size;
-		this.usize = size > usize ? size : usize;
-		this.hash = hash;
-		this.context = context;
 	}
 
 	public override bool isCached() {
@@ -29,7 +23,7 @@ public class DownloadAudio : AbstractDownloadConfig {
 	}
 
 	/// <summary>The track file is kept under its URL only, so any version of it counts.</summary>
-	public static bool isCached(string url, int version) {
+	public static new bool isCached(string url, int version) {
 		return WWWCache.HasCachePath(WWWCache.UrlToCachePath(url));
 	}
 
@@ -38,17 +32,10 @@ public class DownloadAudio : AbstractDownloadConfig {
 		return new WWW(fromCache ? Utils.LocalFileUri(WWWCache.UrlToCachePath(url)) : url);
 	}
 
-	/// <summary>A network download is only written to the cache; the clip comes from the cached file.</summary>
+	/// <summary>A network download is only written to the cache, as a bundle's is; the clip comes from the cached file.</summary>
 	protected override bool processData(WWW download) {
 		if (!fromCache) {
-			byte[] data = download.bytes;
-			if (hash == null || Utils.isHashMatch(data, hash)) {
-				WWWCache.WriteCache(url, data);
-			} else {
-				Debug.LogWarning(string.Format("Checksum/HASH: {0} does not match for url:{1} ver:{2}",
-					hash, url, version));
-			}
-			return false;
+			return base.processData(download);
 		}
 
 		if (!preloadMode) {
