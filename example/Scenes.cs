@@ -107,7 +107,12 @@ public static partial class Scenes {
     var settings = Make("ComicSettingsManager").AddComponent<ComicSettingsManager>();
     settings.checkpoints.Add(new FrameCheckpoints {
       frameName = "frame2",
-      checkpoints = new List<Checkpoint> { new Checkpoint { time = 1f }, new Checkpoint { time = 2f } }
+      checkpoints = new List<Checkpoint> { new Checkpoint { time = 1f }, new Checkpoint { time = 1.25f } }
+    });
+    // frame3's one checkpoint is its clip's end: reading it backward starts there.
+    settings.checkpoints.Add(new FrameCheckpoints {
+      frameName = "frame3",
+      checkpoints = new List<Checkpoint> { new Checkpoint { time = 1.5f } }
     });
 
     UI(hud);

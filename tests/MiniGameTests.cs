@@ -35,6 +35,12 @@ public class MiniGameTests {
       "scroll-anim(playing)@0.77x0", "scroll-art-anim(playing)@0.77x0",
       "scroll-anim@0x", "scroll-anim(playing)@0.34x0",
       "On finishInteraction(1)", "On finishInteraction(2)", "scroll-anim@0x1", "scroll-art-anim@0x1");
+
+    // Scrubbed back to the start, the frame is left mid-interaction: drags elsewhere and on re-entry still work.
+    output = Session.Run("main frame1 scroll frame3", Enter +
+      "drag 0 -20\nwait 1\ndrag 0 1\nwait 0.5\nswipe left\nwait 2\ndrag 0 -20\nswipe right\nwait 3\ndrag 0 -20\nwait 0.5\nshow scroll");
+    Assert.DoesNotContain("Exception", output);
+    Session.InOrder(output, "Transition: scroll -> frame3", "Transition: frame3 -> scroll", "scroll-anim(playing)@0.75");
   }
 
   [Fact]

@@ -53,6 +53,12 @@ public class PlayerTests : IDisposable {
     Session.InOrder(o, "Download failed", "> click Item-01\n> click Item-00\nPlay: Sine A", "BeginPlayNextSong: next index 2",
       "SongChanged: Sine C", "OnPause", "\"Sine A\" " + White, "\"Sine B\" " + Grey + "\n      BackgroundEven", "Download | UIButton",
       "Text | UILabel \"The download failed", "\"[pause] Sine C\"", "DownloadAll | UIButton");
+
+    // A track larger than the free disk cancels the playlist's queued downloads: every row offers Download again.
+    o = Run("wait 0.1\nclick DownloadAll\nwait 1\nshow Player", p => p.Replace("\"size\": 3917", "\"size\": 3917, \"usize\": 999999999999999"));
+    Session.InOrder(o, "Error: freeDiskSpaceError", "> show Player", "\"Sine A\" " + Grey, "Download | UIButton",
+      "\"Sine B\" " + Grey, "Download | UIButton", "\"Sine C\" " + Grey, "Download | UIButton", "DownloadAll | UIButton");
+    Assert.DoesNotContain("onAudioReceived", o);
   }
 
   [Fact]

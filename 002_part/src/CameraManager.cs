@@ -208,6 +208,8 @@ public class CameraManager : MonoBehaviour
 
         FrameBuffer.Get.Unload();
         isRevilingFrame = false;
+        // From a checkpoint at or past the clip's end nothing plays, so no completion would come.
+        if (last != null && last.time >= frameCamera.getAnimationLength()) onPlayFrameComplete();
         if (frameCamera.isPreloadNext) Invoke("preloadNext", frameCamera.preloadNextTime);
     }
 

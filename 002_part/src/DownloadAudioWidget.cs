@@ -58,6 +58,7 @@ public class DownloadAudioWidget : EndOfFrame {
 		DownloadManager.onNetworkReachable += onNetworkReachable;
 		DownloadManager.onDownloadError += onDownloadError;
 		DownloadManager.onDownloadProgress += onDownloadProgress;
+		DownloadManager.onDownloadCancel += onDownloadCancel;
 	}
 
 	void OnDisable() {
@@ -65,6 +66,7 @@ public class DownloadAudioWidget : EndOfFrame {
 		DownloadManager.onNetworkReachable -= onNetworkReachable;
 		DownloadManager.onDownloadError -= onDownloadError;
 		DownloadManager.onDownloadProgress -= onDownloadProgress;
+		DownloadManager.onDownloadCancel -= onDownloadCancel;
 	}
 
 	void OnDestroy() {
@@ -93,6 +95,12 @@ public class DownloadAudioWidget : EndOfFrame {
 	private void onDownloadError(DownloadTask task) {
 		if (task != null && task.isContext(context)) {
 			Dispatch(DownloadState.ERROR);
+		}
+	}
+
+	private void onDownloadCancel(DownloadTask task) {
+		if (task != null && task.isContext(context)) {
+			this.Dispatch(DownloadState.DOWNLOAD);
 		}
 	}
 
@@ -169,7 +177,7 @@ public class DownloadAudioWidget : EndOfFrame {
 		this.Dispatch(DownloadState.INPROGRESS);
 
 		// A missing "usize" becomes 0, and DownloadBundle then raises it to at least "size".
-		DownloadManager.AddDownload(new DownloadAudio((string)bundle["url"], (int)bundle["version"], 
+		this.parent.playlistManager.RequestDownload(new DownloadAudio((string)bundle["url"], (int)bundle["version"], 
 			onAudioReceived,
 			true, 
 			Convert.ToInt64(bundle["size"]),

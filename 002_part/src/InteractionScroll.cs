@@ -109,6 +109,15 @@ public class InteractionScroll : InteractionBase
         }
     }
 
+    void OnDisable()
+    {
+        // The main camera outlives the frame, so its handler goes with the interaction.
+        if (cameraManager && cameraManager.MainCamera)
+        {
+            cameraManager.MainCamera.onDrag -= OnDrag;
+        }
+    }
+
     void OnDrag(DragGesture gesture)
     {
         float delta = gesture.DeltaMove.y;
