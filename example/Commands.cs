@@ -72,6 +72,7 @@ public static class Commands {
         SystemInfo.supportsGyroscope = a.Length > 4;
         if (a.Length > 4) Input.SetGyro(new Vector3(F(a[2]), F(a[3]), F(a[4])));
         break;
+      case "accelerometer": SystemInfo.supportsAccelerometer = bool.Parse(a[2]); break;
       case "language": Application.systemLanguage = (SystemLanguage) Enum.Parse(typeof(SystemLanguage), a[2], true); break;
       case "screen":
         Screen.width = int.Parse(a[2]);

@@ -14,7 +14,7 @@ public static class Program {
       else scenes.Add(args[i]);
     }
     if (scenes.Count == 0) {
-      Console.Error.WriteLine("usage: example SCENE [SCENE...] [--catalog FILE] [--playlist FILE] [--data DIR] [--runTest N]");
+      Console.Error.WriteLine("usage: example SCENE [SCENE...] [--catalog FILE] [--playlist FILE] [--runTest N]");
       return 2;
     }
     Scenes.Register(options);

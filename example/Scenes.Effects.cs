@@ -1,4 +1,4 @@
-// Jobs 18-19: a frame of moving cameras, a frame of scene effects, a boot scene and a backdrop loaded on awake.
+// Jobs 18-19: a frame of moving cameras, a frame of scene effects, a boot scene and the backdrop it loads on awake.
 using UnityEngine;
 
 public static partial class Scenes {
@@ -7,10 +7,24 @@ public static partial class Scenes {
       GameObject boot = Make("Boot");
       boot.AddComponent<LoadLevelOnAwake>().levelName = "main";
       Add<LoadLevelOnAwake>("Idle", boot.transform);
+      var backdrop = Add<LoadLevelOnAwake>("Backdrop", boot.transform);
+      backdrop.levelName = "sky";
+      backdrop.additive = true;
     });
-    Host.RegisterScene("sky", () => Add<Renderer>("Sky"));
+    Host.RegisterScene("sky", Sky);
     Host.RegisterScene("camera", CameraFrame);
     Host.RegisterScene("effects", EffectsFrame);
+  }
+
+  // sky: the backdrop and the ambient sound's controller, loaded once beside main, so every frame shares them.
+  static void Sky() {
+    Add<Renderer>("Sky");
+    var ambient = Add<PlaylistController>("Ambient");
+    ambient.gameObject.AddComponent<AudioSource>();
+    ambient.loopPlaylist = ambient.isAutoAdvance = true;
+    var waves = new MasterAudio.Playlist { playlistName = "underwater" };
+    waves.MusicSettings.Add(new MusicSetting { songName = "waves", clip = new AudioClip("waves", 5) });
+    MasterAudio.CreatePlaylist(waves);
   }
 
   static Transform EffectFrame(string name) {
@@ -55,10 +69,14 @@ public static partial class Scenes {
     tilt.gameObject.AddComponent<GyroCameraControl>();
   }
 
-  // Hovering, hippo, explosion, sorted particles, underwater tint, prefabs, a backdrop loaded on awake, and art whose
+  // A camera with post effects, hovering, hippo, explosion, sorted particles, underwater tint, prefabs, and art whose
   // clip hides and shows it, plays a sound, sets its trigger, changes the ambient playlist and explodes.
   static void EffectsFrame() {
     Transform root = EffectFrame("effects");
+    root.gameObject.AddComponent<GlowEffect>();
+    root.gameObject.AddComponent<MotionBlur>();
+    root.gameObject.AddComponent<NoiseEffect>();
+    root.gameObject.AddComponent<PP_Raindrops>();
     Add<Hovering>("Balloon", root).transform.localPosition = new Vector3(0, 3, 0);
     Add<HippoEscape>("Hippo", root).transform.localPosition = new Vector3(0, 0, 5);
     GameObject sparks = Make("Sparks", root);
@@ -66,10 +84,6 @@ public static partial class Scenes {
     sparks.AddComponent<Renderer>();
     sparks.AddComponent<ParticleSortLayer>();
     Add<UnderWater>("Water", root);
-    var backdrop = Add<LoadLevelOnAwake>("Backdrop", root);
-    backdrop.levelName = "sky";
-    backdrop.additive = true;
-    Add<EndOfFrame>("Switch", root);
 
     GameObject holder = Make("Prefabs", root);
     holder.SetActive(false);
@@ -82,12 +96,6 @@ public static partial class Scenes {
     prefabs.prefabs = new System.Collections.Generic.List<PrefabDescriptor> {
       new PrefabDescriptor { prefab = bubble.gameObject, parent = fish }
     };
-
-    var ambient = Add<PlaylistController>("Ambient", root);
-    ambient.gameObject.AddComponent<AudioSource>();
-    var waves = new MasterAudio.Playlist { playlistName = "underwater" };
-    waves.MusicSettings.Add(new MusicSetting { songName = "waves", clip = new AudioClip("waves", 5) });
-    MasterAudio.CreatePlaylist(waves);
 
     GameObject art = Make("Art", root);
     art.AddComponent<Renderer>();

@@ -1,12 +1,16 @@
 // The hub's part of the main scene: the Timeline's panels and prefabs, the assets the catalog's bundles name,
-// and "issue1", the content level the issues' bundles open. example/data holds a catalog and its bundles: serve that folder
+// and "issue1", the content root the issues' bundles open. example/data holds a catalog and its bundles: serve that folder
 // on 127.0.0.1:8000 (python3 -m http.server 8000 --bind 127.0.0.1 -d example/data) and pass --catalog http://127.0.0.1:8000/catalog.json.
 using System.Collections.Generic;
 using UnityEngine;
 
 public static partial class Scenes {
   static partial void HubUI(MenuManager menu) {
-    Host.RegisterScene("issue1", () => PlainFrame("issue1"));
+    // Read opens issue1 as content; reached as a frame of the content before it, it is a plain frame.
+    Host.RegisterScene("issue1", () => {
+      if (GameObject.Find("Main Camera") == null) ContentRoot();
+      else PlainFrame("issue1");
+    });
     Timeline tl = menu.timeline;
     Transform t = tl.transform;
     tl.items = Add<UITable>("Items", Add<UIScrollView>("View", t, UILayer).transform, UILayer).transform;

@@ -23,9 +23,11 @@ public static partial class Scenes {
     return www.text;
   }
 
+  // Under the content root, so that going to the hub takes the player with it.
   static void Player() {
-    Make("PlaylistController").AddComponent<PlaylistController>();
-    GameObject root = Make("Player");
+    Transform content = Main.Get.transform;
+    Make("PlaylistController", content).AddComponent<PlaylistController>();
+    GameObject root = Make("Player", content);
     root.AddComponent<UIPanel>();
     var pm = root.AddComponent<PlaylistManager>();
     pm.playlistName = "player";

@@ -81,12 +81,18 @@ public static partial class Scenes {
     Clip(root.AddComponent<Animation>(), "Black-Open", 1f, WrapMode.Once);
   }
 
-  // main: the content root (Main, "Main Camera") and the persistent UI root with the menu.
+  // main: the content root and the persistent HUD camera and UI root with the menu.
   static void MainScene() {
     Camera hud = Add<Camera>("HUD Camera");
     hud.cullingMask = 1;
     hud.gameObject.AddComponent<AudioListener>().enabled = false;
+    hud.gameObject.AddComponent<DontDestroyOnLoad>();
+    ContentRoot();
+    UI(hud);
+  }
 
+  // The content root: Main with its "Main Camera" and the comic's settings; the levels after it are its frames.
+  static void ContentRoot() {
     var main = Make("Main").AddComponent<Main>();
     int runTest;
     if (int.TryParse(Option("runTest", ""), out runTest)) {
@@ -104,7 +110,7 @@ public static partial class Scenes {
     cam.AddComponent<TapRecognizer>();
     cam.AddComponent<DragRecognizer>();
 
-    var settings = Make("ComicSettingsManager").AddComponent<ComicSettingsManager>();
+    var settings = Make("ComicSettingsManager", main.transform).AddComponent<ComicSettingsManager>();
     settings.checkpoints.Add(new FrameCheckpoints {
       frameName = "frame2",
       checkpoints = new List<Checkpoint> { new Checkpoint { time = 1f }, new Checkpoint { time = 1.25f } }
@@ -114,8 +120,6 @@ public static partial class Scenes {
       frameName = "frame3",
       checkpoints = new List<Checkpoint> { new Checkpoint { time = 1.5f } }
     });
-
-    UI(hud);
   }
 
   static void UI(Camera hud) {

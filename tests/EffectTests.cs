@@ -26,18 +26,16 @@ public class EffectTests {
     Assert.NotEqual(wiggle, later);
     Assert.True(Mathf.Abs(later.x) <= 2.5f && Mathf.Abs(later.y) <= 5 && later.z == -10, later.ToString());
 
-    SystemInfo.supportsAccelerometer = true;
-    output = Session.Run("main frame1 camera", "set gyro\naccel 1 1 0\n" + Reach + "wait 2\nshow camera");
+    output = Session.Run("main frame1 camera", "set gyro\nset accelerometer true\naccel 1 1 0\n" + Reach + "wait 2\nshow camera");
     Session.InOrder(output, "  GyroCamGrandParent\n    GyroCamParent\n      Gyro-Camera");
-    SystemInfo.supportsAccelerometer = false;
     Assert.Equal(Quaternion.Euler(0, 30, 0).ToString(), Find("Gyro-Tilt-Camera").localRotation.ToString());
   }
 
   [Fact]
   public void EffectsRunInTheirFrame() {
     string output = Session.Run("boot sky main frame1 effects", Reach + "wait 0.3\nshow Art\nwait 0.4\nshow effects\nwait 0.8\nshow Art");
-    Session.InOrder(output, "Loaded level 0 boot", "Loaded level 2 main\n", "UnloadFrame frame1",
-      "56.1 165.75 196.34999 0.5", "Loaded level 1 sky (additive)", "[Art (FrameObject)] hide",
+    Session.InOrder(output, "Loaded level 0 boot", "Loaded level 2 main\n", "Loaded level 1 sky (additive)", "UnloadFrame frame1",
+      "56.1 165.75 196.34999 0.5", "[Art (FrameObject)] hide",
       "Art | Renderer off", "[Art (FrameObject)] show", "PlayOneShot: splash",
       "Sparks | ParticleSystem | Renderer layer=Foreground", "Fish @(5,0,0)\n    Bubble(Clone) @(1,2,3)\n",
       "Art | Renderer | AudioSource | FrameObject trigger", "changeAmbientSound: underwater",
@@ -54,13 +52,20 @@ public class EffectTests {
     float dz = hippo.localPosition.z - z;
     Assert.True(dz >= 0.45f && dz <= 0.5f, "hippo moved " + dz);
 
-    var toggle = Find("Switch").GetComponent<EndOfFrame>();
-    toggle.SetActiveAtEndOfFrame(balloon.gameObject, false);
-    Assert.True(balloon.gameObject.activeSelf);
-    Host.Step(0.02f);
-    Assert.False(balloon.gameObject.activeSelf);
-    toggle.gameObject.SetActive(false);
-    toggle.SetActiveAtEndOfFrame(balloon.gameObject, true);
-    Assert.True(balloon.gameObject.activeSelf);
+
+    // Leaving the frame switches its camera's effects off; a second visit still has the ambient sound and one backdrop.
+    GameObject frame = GameObject.Find("effects");
+    Behaviour[] effects = { frame.GetComponent<GlowEffect>(), frame.GetComponent<MotionBlur>(), frame.GetComponent<NoiseEffect>(),
+      frame.GetComponent<PP_Raindrops>() };
+    Assert.All(effects, effect => Assert.True(effect.enabled));
+    output = "";
+    Host.Output = line => output += line + "\n";
+    foreach (string line in "swipe right\nwait 2\nswipe left\nwait 2".Split('\n')) Commands.Execute(line);
+    Session.InOrder(output, "Transition: effects -> frame1", "Transition: frame1 -> effects");
+    Assert.All(effects, effect => Assert.False(effect.enabled));
+    Assert.Single(Object.FindObjectsOfType<Renderer>(), r => r.name == "Sky");
+    var ambient = Object.FindObjectOfType<PlaylistController>();
+    Assert.Equal(PlaylistController.PlaylistStates.Playing, ambient.PlaylistState);
+    Assert.Equal("waves", ambient.CurrentPlaylistClip.name);
   }
 }

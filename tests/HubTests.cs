@@ -54,7 +54,7 @@ public class HubTests : IDisposable {
     Host.Output = line => more.AppendLine(line);
     foreach (string line in "click HubButton\nwait 1\nshow".Split('\n')) Commands.Execute(line);
     output = more.ToString();
-    Session.InOrder(output, "Warning: onGoToHub", "Destroyed Main", "> show", "HUD Camera | Camera | AudioListener\n",
+    Session.InOrder(output, "Warning: onGoToHub", "Destroyed Main", "> show", "HUD Camera | Camera | AudioListener | DontDestroyOnLoad\n",
       "Menu | UIDropDownPanel", "Title", "Indicators", "Timeline | Timeline", "issue1 | UIWidget | ItemLegacy", "Loading | LoadingHub off");
     foreach (string gone in new[] { "HubButton", "ChapterPanel", "NavigationProgress", "Next", "Main", "frame1" }) {
       Assert.DoesNotContain(gone + " |", output.Substring(output.IndexOf("> show")));
@@ -130,10 +130,13 @@ public class HubTests : IDisposable {
 
   [Fact]
   public void ReadOpensAWidgetsDownloadedContent() {
-    string output = Session.Run("main frame1 issue1", Hub + "click SimpleDownload\nwait 1.5\nclick SimpleRead\nwait 0.5\nshow",
-      Catalog());
+    string output = Session.Run("main frame1 issue1 frame3 frame2", Hub + "click SimpleDownload\nwait 1.5\nclick SimpleRead\nwait 0.5\n" +
+      "show\nwait 2\nswipe left\nwait 1\ntap 10 10\ntap 10 10\nwait 0.5\nclick HubButton\nwait 2\nshow", Catalog());
+    // The issue is content: its frames follow it, and the hub button goes back to the hub with the HUD camera.
     Session.InOrder(output, "extra2.txt@1 fromCache: True [temp:True/cache:False]", "> click SimpleRead",
-      "extra2.txt@1 fromCache: True [temp:False/cache:True]", "Loaded level 2 issue1", "> show", "issue1 | Camera | FrameCamera");
-    Assert.DoesNotContain("Timeline", output.Substring(output.LastIndexOf("> show")));
+      "extra2.txt@1 fromCache: True [temp:False/cache:True]", "Loaded level 2 issue1", "> show",
+      "Main | Main\n  Main Camera |", "frame3 | Camera | FrameCamera", "> swipe left", "Transition: frame3 -> frame2",
+      "> click HubButton", "Destroyed Main", "> show", "HUD Camera | Camera | AudioListener | DontDestroyOnLoad\n", "Timeline | Timeline");
+    Assert.DoesNotContain("Timeline", Between(output, "> click SimpleRead", "> click HubButton"));
   }
 }

@@ -25,11 +25,14 @@ public class MenuTests {
 
   [Fact]
   public void InThePlayerTheMenuShowsThePlayerState() {
-    string menu = Session.Run("main player", "wait 0.5\ntap 10 10\nwait 0.5\nshow Menu",
-      new Dictionary<string, string> { { "playlist", Path.Combine(AppContext.BaseDirectory, "data", "playlist.json") } }).Split("> show Menu")[1];
-    Assert.Contains("Title", menu);
-    Assert.DoesNotContain("ChapterPanel", menu);
-    Assert.DoesNotContain("NavigationProgress", menu);
+    string[] shows = Session.Run("main player", "wait 0.5\ntap 10 10\nwait 0.5\nshow Menu\nclick HubButton\nwait 1\nshow",
+      new Dictionary<string, string> { { "playlist", Path.Combine(AppContext.BaseDirectory, "data", "playlist.json") } }).Split("> show");
+    Assert.Contains("Title", shows[1]);
+    Assert.DoesNotContain("ChapterPanel", shows[1]);
+    Assert.DoesNotContain("NavigationProgress", shows[1]);
+    // The hub takes the player with the content.
+    Assert.DoesNotContain("Player |", shows[2]);
+    Assert.DoesNotContain("PlaylistController |", shows[2]);
   }
 
   [Fact]

@@ -24,6 +24,7 @@ static class Session {
     Application.systemLanguage = SystemLanguage.English;
     Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
     SystemInfo.supportsGyroscope = false;
+    SystemInfo.supportsAccelerometer = false;
     Screen.width = 1024;
     Screen.height = 768;
     Screen.dpi = 132;
