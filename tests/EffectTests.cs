@@ -52,15 +52,12 @@ public class EffectTests {
     float dz = hippo.localPosition.z - z;
     Assert.True(dz >= 0.45f && dz <= 0.5f, "hippo moved " + dz);
 
-
     // Leaving the frame switches its camera's effects off; a second visit still has the ambient sound and one backdrop.
     GameObject frame = GameObject.Find("effects");
     Behaviour[] effects = { frame.GetComponent<GlowEffect>(), frame.GetComponent<MotionBlur>(), frame.GetComponent<NoiseEffect>(),
       frame.GetComponent<PP_Raindrops>() };
     Assert.All(effects, effect => Assert.True(effect.enabled));
-    output = "";
-    Host.Output = line => output += line + "\n";
-    foreach (string line in "swipe right\nwait 2\nswipe left\nwait 2".Split('\n')) Commands.Execute(line);
+    output = Session.Continue("swipe right\nwait 2\nswipe left\nwait 2");
     Session.InOrder(output, "Transition: effects -> frame1", "Transition: frame1 -> effects");
     Assert.All(effects, effect => Assert.False(effect.enabled));
     Assert.Single(Object.FindObjectsOfType<Renderer>(), r => r.name == "Sky");

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Runtime.CompilerServices;
-using System.Text;
 using UnityEngine;
 using Xunit;
 
@@ -50,10 +49,7 @@ public class HubTests : IDisposable {
     Assert.DoesNotContain("onGoToHub", output);
     Assert.DoesNotContain("no active object", output);
     DynamicLocalization.instance.Add("English", "runtime.key", "added");
-    var more = new StringBuilder();
-    Host.Output = line => more.AppendLine(line);
-    foreach (string line in "click HubButton\nwait 1\nshow".Split('\n')) Commands.Execute(line);
-    output = more.ToString();
+    output = Session.Continue("click HubButton\nwait 1\nshow");
     Session.InOrder(output, "Warning: onGoToHub", "Destroyed Main", "> show", "HUD Camera | Camera | AudioListener | DontDestroyOnLoad\n",
       "Menu | UIDropDownPanel", "Title", "Indicators", "Timeline | Timeline", "issue1 | UIWidget | ItemLegacy", "Loading | LoadingHub off");
     foreach (string gone in new[] { "HubButton", "ChapterPanel", "NavigationProgress", "Next", "Main", "frame1" }) {

@@ -13,9 +13,7 @@ static class Session {
   static Session() { System.Threading.ThreadPool.SetMinThreads(16, 16); }
 
   public static string Run(string scenes, string script, Dictionary<string, string> options = null) {
-    var output = new StringBuilder();
     Host.Reset();
-    Host.Output = line => output.AppendLine(line);
     string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
     string saved;
     Application.persistentDataPath = options != null && options.TryGetValue("persistent", out saved) ? saved : Path.Combine(dir, "persistent");
@@ -32,6 +30,13 @@ static class Session {
     Input.SetAcceleration(Vector3.zero);
     Scenes.Register(options ?? new Dictionary<string, string>());
     Host.SetBuildList(scenes.Split(' '));
+    return Continue(script);
+  }
+
+  // Runs more commands in the running session and returns what they printed.
+  public static string Continue(string script) {
+    var output = new StringBuilder();
+    Host.Output = line => output.AppendLine(line);
     foreach (string line in script.Split('\n')) {
       if (!Commands.Execute(line)) break;
     }
