@@ -16,6 +16,10 @@ public class EffectTests {
       "031-Non-Blur-Camera @(", ",-10) | Camera | PP_Vignette | Wiggler | PlatformManager",
       "GyroCamParent @(-47.12,15.71,0)", "Gyro-Camera | Camera | GyroCameraControl");
     Assert.Equal(new Vector3(50, 0, 0), Find("Blur-Camera").localPosition);
+    // The mouse sets the camera's place in its parent, wherever the parent stands.
+    Find("camera").position = new Vector3(-100, 0, 0);
+    Commands.Execute("wait 0.5");
+    Assert.Equal(new Vector3(50, 0, 0), Find("Blur-Camera").localPosition);
     Assert.Equal(new Vector3(-50, 20, 0), Find("Gyro-Camera").parent.localPosition);
     Transform tilt = Find("Gyro-Tilt-Camera");
     Assert.Equal(Quaternion.identity.ToString(), tilt.localRotation.ToString());

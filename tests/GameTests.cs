@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Text.RegularExpressions;
+using UnityEngine;
 using Xunit;
 
 // Jobs 15-17: the frame games, each started by its frame's animation event.
@@ -21,7 +22,7 @@ public class GameTests {
       "button 0\nwait 0.2\nbutton 0\nwait 0.2\nbutton 1\n" +
       "mouse 712 384\nwait 0.5\nbutton 0\nwait 0.2\nbutton 1\nmouse 512 384\nwait 0.5\n" +
       "tap 9 9\nwait 0.2\nbutton 0\nwait 0.2\naccel 0 3 0\nwait 0.1\naccel 0 0 0\nwait 0.5\nbutton 0\nwait 0.7\n" +
-      "button 0\nwait 2.5");
+      "button 0\nwait 0.2\nbutton 0\nwait 2.3");
     Session.InOrder(win, "On beginShootInteraction", "PlayOneShot: reload",
       "PlayOneShot: shot", "hit !!!!", "PlayOneShot: hit", "> button 0", "PlayOneShot: empty", "PlayOneShot: reload",
       "PlayOneShot: shot", "mist", "PlayOneShot: reload",
@@ -30,8 +31,13 @@ public class GameTests {
       "> button 0", "hit !!!!", "PlayOneShot: win", "Load frame [3] ,isPreload: False", "Transition: shoot -> frame3");
     Assert.Equal(3, Count(win, "hit !!!!"));
     Assert.DoesNotContain("PlayOneShot: fail", win);
+    // A shot after the win counts for nothing.
+    Assert.Equal(1, Count(win, "PlayOneShot: win"));
 
-    string fail = Session.Run("main frame1 shoot frame3", "wait 2\nswipe left\nwait 10.5\nshow GameOver\nwait 4.5");
+    // A second shot while the target still shakes: the target settles where it stood.
+    string fail = Session.Run("main frame1 shoot frame3", "wait 2\nswipe left\nwait 1.5\nbutton 0\nbutton 1\nwait 0.04\nbutton 0\nwait 0.5");
+    Assert.Equal(new Vector3(0, 0, 10), GameObject.Find("Target").transform.position);
+    fail += Session.Continue("wait 8.5\nshow GameOver\nwait 4.5");
     Session.InOrder(fail, "On beginShootInteraction", "PlayOneShot: fail", "GameOver | UISpringPanel",
       "Transition: shoot -> frame1");
   }
@@ -60,11 +66,21 @@ public class GameTests {
       "swipe left\nwait 1\n" + Swings(3) + "wait 4");
     Session.InOrder(output, "Suspicious OnTriggerEnter", "CapturePanel | UISpringPanel", "CaptureBar | UISlider 0.",
       "Suspicious OnTriggerLeave", "> show capture-camera", "> show GameOver", "GameOver | UISpringPanel",
-      "Suspicious OnTriggerEnter", "Capture succesfull", "> show capture-camera", "RestartPanel | UISpringPanel",
+      "Suspicious OnTriggerEnter", "> show capture-camera",
       "> swipe left", "On beginSwimInteraction", "Suspicious OnTriggerEnter", "Win @ SwimInteraction",
       "Transition: swim-camera -> frame3");
     int shown = output.IndexOf("> show capture-camera");
     Assert.DoesNotContain("CapturePanel", output.Substring(shown, output.IndexOf("> wait", shown) - shown));
+    // Game over ends the capture: the herd reached after it captures nothing.
+    Assert.DoesNotContain("Capture succesfull", output);
+    Assert.DoesNotContain("RestartPanel | UISpringPanel", output);
+
+    // A capture before the game over: the restart panel opens winDelay (2 s) after it.
+    string capture = Session.Run("main frame1 capture swim frame3", "mouse 0 0\nwait 2\nswipe left\nwait 0.5\n" + Swings(6) +
+      "wait 3\nshow capture-camera\nwait 2\nshow capture-camera\nwait 3\nshow GameOver");
+    Session.InOrder(capture, "Capture succesfull", "> show capture-camera", "> wait 2", "RestartPanel | UISpringPanel");
+    Assert.DoesNotContain("RestartPanel", capture.Substring(0, capture.IndexOf("> wait 2")));
+    Assert.DoesNotContain("GameOver |", capture);
 
     string fail = Session.Run("main frame1 frame3 swim",
       "mouse 0 0\nwait 2\nswipe left\nwait 2\nswipe left\nwait 8.5\nshow GameOver\nwait 5");

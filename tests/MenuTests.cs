@@ -10,9 +10,9 @@ public class MenuTests {
   public void TapsToggleTheMenuSwipesCollapseItAndUiHitsLeaveIt() {
     string output = Session.Run("main frame1",
       "wait 0.5\ntap 10 10\nwait 0.5\nshow Menu\ntap 512 384\nwait 0.5\nshow Menu\nswipe left\nwait 0.5\nshow Menu\ntap 10 10\nwait 0.5\nshow Menu\n" +
-      "tap 10 10\nwait 0.5\nshow Menu");
+      "tap 10 10\nwait 0.5\nshow Menu\nclick HubButton\nwait 2\ntap 10 10\nwait 0.5\ntap 10 10\nwait 0.5\nshow Menu");
     string[] shows = output.Split("> show Menu");
-    Assert.Equal(6, shows.Length);
+    Assert.Equal(7, shows.Length);
     Assert.Contains("Menu | UIDropDownPanel", shows[1]);
     Assert.Contains("ChapterPanel", shows[1]);
     Assert.Contains("NavigationProgress", shows[1]);
@@ -21,6 +21,9 @@ public class MenuTests {
     Assert.DoesNotContain("Menu | UIDropDownPanel", shows[3]);
     Assert.DoesNotContain("Menu | UIDropDownPanel", shows[4]);
     Assert.Contains("Menu | UIDropDownPanel", shows[5]);
+    // In the hub, with the content gone, the menu shows the hub's state.
+    Assert.Contains("Title", shows[6]);
+    Assert.DoesNotContain("ChapterPanel", shows[6]);
   }
 
   [Fact]

@@ -238,6 +238,7 @@ public class DownloadAudioWidget : EndOfFrame {
 		var clip = www.GetAudioClip(false, true, PlaylistManager.getActivePlatformAudioType());
 		if (clip == null) { 
 			Debug.LogError(string.Format("Null AudioClip for url:{0} ver:{1}", issueUrl, issueVersion));
+			www.Dispose();
 			yield break;
 		}
 

@@ -137,6 +137,7 @@ public class DownloadIssuePanel : MonoBehaviour {
 	private void onNetworkNotReachable(DownloadTask task) {
 		resumeButton.isEnabled = false;
 		this.onDownloadError(task);
+		this.CancelInvoke("enableResumButton");
 	}
 
 	private void onNetworkReachable(DownloadTask task) {

@@ -49,8 +49,8 @@ public class DynamicLocalization : MonoBehaviour {
     get {
       return mLanguage;
     }
-    // Setting the same language is a no-op; an unknown or empty name clears the table and forgets
-    // the saved choice.
+    // Setting the same language is a no-op; an unknown or empty name clears the table and the
+    // language and forgets the saved choice.
     set {
       if (mLanguage != value) {
         startingLanguage = value;
@@ -75,6 +75,7 @@ public class DynamicLocalization : MonoBehaviour {
         }
 
         mDictionary.Clear();
+        mLanguage = null;
         PlayerPrefs.DeleteKey("Language");
       }
     }

@@ -90,7 +90,7 @@ public class FrameContainer : List<FrameObject> {
   }
 
   public void pause(bool isPause, float time = -1) {
-    enabled = isPause;
+    enabled = !isPause;
     foreach (FrameObject foreachData in this) {
       if (foreachData) {
         foreachData.pause(isPause, time);

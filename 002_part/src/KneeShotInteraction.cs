@@ -107,6 +107,7 @@ public class KneeShotInteraction : InteractionBase
     private void Unbind()
     {
         isBind = false;
+        Cursor.SetCursor(null, Vector2.zero, cursorMode);
         if (mainCamera)
         {
             mainCamera.onTap -= OnTapToShoot;

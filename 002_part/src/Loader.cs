@@ -15,7 +15,7 @@ public class LevelDescriptor {
 	}
 
 	public string DebugString() {
-		return string.Format("Level Name: {0} - {1}", name, chapter !=null ? chapter.ToString() : "no chapter");
+		return string.Format("Level Name: {0} - {1}", name, chapter !=null ? chapter.DebugString() : "no chapter");
 	}
 }
 

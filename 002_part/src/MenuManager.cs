@@ -117,9 +117,7 @@ public class MenuManager : MonoBehaviour
 	{
 		if (isVisible)
 		{
-			// Main.Get creates a Main when none exists, so it never returns null and HUB is never
-			// chosen here.
-			if (Main.Get == null)
+			if (FindObjectOfType < Main > () == null)
 			{
 				Dispatch (MenuState.HUB);
 			}

@@ -47,9 +47,7 @@ public class MouseCameraControl : MonoBehaviour
             factor = 0f;
         
 
-        // The lerp starts from world position but the result is written to local position. The two
-        // only agree when the parent has no offset.
-        position = Vector3.Lerp(transform.position, position, factor);
+        position = Vector3.Lerp(transform.localPosition, position, factor);
 
 
         position.x = Mathf.Clamp(position.x, clambX.x, clambX.y);

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Jitters position and rotation around the pose captured at the moment Shake is called, then
-/// restores that pose.
+/// Jitters position and rotation around the pose captured when a shake begins, then restores
+/// that pose.
 /// </summary>
 public class ShakeObject : MonoBehaviour {
 	public float shake_decay = 0.01f;
@@ -37,11 +37,13 @@ public class ShakeObject : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Calling this again during a shake captures the already-shaken pose as the new origin.
+	/// Calling this again during a shake keeps the origin captured when the shake began.
 	/// </summary>
 	public void Shake(){
-		originPosition = transform.position;
-        originRotation = transform.rotation;
+		if(!dirty){
+			originPosition = transform.position;
+			originRotation = transform.rotation;
+		}
 		current_shake_intensity = shake_intensity;
 		current_shake_decay = shake_decay;
         dirty = true;

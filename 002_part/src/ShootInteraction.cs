@@ -32,6 +32,7 @@ public class ShootInteraction : InteractionBase
     public float failTime = 60f;
 
     private int hits;
+    private bool roundOver;
 
     private MainCamera mainCamera;
 
@@ -80,6 +81,7 @@ public class ShootInteraction : InteractionBase
     {
         Debug.Log("On beginShootInteraction");
         amo.reloadAmoClip(true);
+        roundOver = false;
         Bind() ;
         // The round fails after failTime seconds unless Unbind cancels the timer first.
         Invoke("Fail", failTime);
@@ -87,8 +89,9 @@ public class ShootInteraction : InteractionBase
 
     private void Unbind()
     {
-        // Cancels the pending Fail, so winning stops the timeout.
+        // Cancels the pending Fail, so winning stops the timeout; later shots are ignored.
         CancelInvoke();
+        roundOver = true;
 
         //Checking camera becouse execution by signal
         if (mainCamera)
@@ -99,6 +102,8 @@ public class ShootInteraction : InteractionBase
 
     private void OnTapToShoot(TapGesture gesture)
     {
+        if (roundOver)
+            return;
         // The ammo is told whether this shot would be the winning hit. isWin(true) checks without
         // counting.
         if (amo.OnShoot(aim.isHit() && isWin(true)))

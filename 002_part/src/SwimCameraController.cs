@@ -37,12 +37,12 @@ public class SwimCameraController : MonoBehaviour
     }
 
     /// <summary>
-    /// Resets the travelled distance but not destinationPos, so the lerp pulls the camera back
-    /// toward the old target.
+    /// Puts the camera back at the start of its swim.
     /// </summary>
     public void Reset()
     {
         distanceWent = 0;
+        destinationPos = 0;
         rotation = new Vector3(0, 0, 0);
         transform.localEulerAngles = rotation;
         transform.localPosition = originPosition;

@@ -56,14 +56,13 @@ public class VitalSigns : MonoBehaviour {
 	{
 		CheckIfDead ();
 		CheckIfCapturing ();
-		// The restart check shares the death timer, so the restart panel uses time that kept
-		// counting from the start of the swim.
+		// The restart check reuses the death timer, which a capture clears.
 		CheckForReset();
 	}
 
 	void 	CheckIfCapturing() 
 	{
-		if (isCapturing) 
+		if (isCapturing && !suspendDeath) 
 		{
 			capturingStart 												+= Time.deltaTime;
 			// Example: with capturingTime 5, after 2.5 seconds inside the trigger the slider reads
@@ -107,10 +106,10 @@ public class VitalSigns : MonoBehaviour {
 		{
 			time 														+= Time.deltaTime;
 
-			// Nothing stops the timer here, so the game-over panel is expanded again on every
-			// frame after dieTime.
+			// Game over stops the timer and the capture.
 			if (time >= dieTime)
 			{
+				suspendDeath 											= true;
 				gameOverPanel.expand();
 				capturePanel.colapse();
 			}
@@ -155,10 +154,10 @@ public class VitalSigns : MonoBehaviour {
 		Debug.Log("Capture succesfull ! Go to next frame");
 
 		isCapturing 													= false;
-		// Stopping death makes time freeze, so the restart panel opens straight away if time is
-		// already past winDelay.
+		// The restart panel opens winDelay seconds from now.
 		isWaitingForRestart												= true;
 		suspendDeath 													= true;
+		time 															= 0;
 
 		capturePanel.colapse();
 	}
