@@ -1,4 +1,4 @@
-// The host's input: one command a line, as shared/JOBS.md describes ("The start").
+// The host's input: one command a line, as the README describes ("The start").
 using System;
 using System.Globalization;
 using System.IO;

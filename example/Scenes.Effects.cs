@@ -1,4 +1,4 @@
-// Jobs 18-19: a frame of moving cameras, a frame of scene effects, a boot scene and the backdrop it loads on awake.
+// A frame of moving cameras, a frame of scene effects, a boot scene and the backdrop it loads on awake.
 using UnityEngine;
 
 public static partial class Scenes {

@@ -1,4 +1,4 @@
-// The frame games of jobs 15-17: shooting, knee shot, swim and its capture variant (VitalSigns).
+// The frame games: shooting, knee shot, swim and its capture variant (VitalSigns).
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,4 +1,4 @@
-// Job 11: the language panel (DynamicLocalization, PL/EN toggles) and a few localized things on the UI root.
+// The language panel (DynamicLocalization, PL/EN toggles) and a few localized things on the UI root.
 using UnityEngine;
 
 public static partial class Scenes {

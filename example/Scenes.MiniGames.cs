@@ -1,4 +1,4 @@
-// Jobs 12-14: frames whose clip starts a swipe, scroll or sign interaction with an animation event.
+// Frames whose clip starts a swipe, scroll or sign interaction with an animation event.
 using UnityEngine;
 
 public static partial class Scenes {

@@ -1,4 +1,4 @@
-// The `player` scene (job 10): a PlaylistManager over the scene's PlaylistController; its rows come from a row
+// The `player` scene: a PlaylistManager over the scene's PlaylistController; its rows come from a row
 // prefab kept under an inactive holder. The platforms' playlist JSON is read from --playlist (a file or a URL).
 using System.IO;
 using System.Threading;

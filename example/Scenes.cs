@@ -1,4 +1,4 @@
-// The scenes of the example's build list, built in code with only the objects the jobs need (no art: blank
+// The scenes of the example's build list, built in code with only the objects the game's features need (no art: blank
 // placeholders), as the engine would load them from the game's scene files.
 using System;
 using System.Collections.Generic;
@@ -32,7 +32,7 @@ public static partial class Scenes {
     RegisterEffects();
   }
 
-  // Each job's part of the scenes stands in a file of its own (Scenes.*.cs).
+  // Each feature's part of the scenes stands in a file of its own (Scenes.*.cs).
   static partial void RegisterPlayer();
   static partial void RegisterMiniGames();
   static partial void RegisterGames();

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 18-19: camera motion and scene effects, in the frames "camera" and "effects".
+// Camera motion and scene effects, in the frames "camera" and "effects".
 public class EffectTests {
   const string Reach = "wait 0.5\nswipe left\nwait 2\nswipe left\n";
 

@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// Jobs 15-17: the frame games, each started by its frame's animation event.
+// The frame games, each started by its frame's animation event.
 public class GameTests {
   // The swimmer swims on with the mouse's sideways travel: n swings of 1000 px.
   static string Swings(int n) {

@@ -5,7 +5,7 @@ using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
-// Jobs 5-9: going to the hub, the hub list, downloads, prompts and reading an issue; example/data served on 127.0.0.1.
+// Going to the hub, the hub list, downloads, prompts and reading an issue; example/data served on 127.0.0.1.
 public class HubTests : IDisposable {
   const string Hub = "network lan\nwait 2\ntap 10 10\nwait 0.5\nclick HubButton\nwait 2\n";
   static readonly string Data = DataDir();

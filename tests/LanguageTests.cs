@@ -5,7 +5,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Job 11: the language at start, the PL/EN toggles and what follows them.
+// The language at start, the PL/EN toggles and what follows them.
 public class LanguageTests {
   static Dictionary<string, string> Saved(string dir, string toggles = "PL,EN") {
     return new Dictionary<string, string> { { "persistent", dir }, { "languageToggles", toggles } };

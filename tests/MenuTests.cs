@@ -4,7 +4,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Job 4: the drop-down menu while reading.
+// The drop-down menu while reading.
 public class MenuTests {
   [Fact]
   public void TapsToggleTheMenuSwipesCollapseItAndUiHitsLeaveIt() {

@@ -1,6 +1,6 @@
 using Xunit;
 
-// Jobs 12-14: frames that wait for a swipe, a scroll or a drawn sign.
+// Frames that wait for a swipe, a scroll or a drawn sign.
 public class MiniGameTests {
   const string Enter = "wait 2\nswipe left\nwait 1\n";
 

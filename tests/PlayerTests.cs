@@ -6,7 +6,7 @@ using System.Text;
 using UnityEngine;
 using Xunit;
 
-// Job 10: the audio player, its tracks (tests/data) served slowly from 127.0.0.1; the rules it rests on.
+// The audio player, its tracks (tests/data) served slowly from 127.0.0.1; the rules it rests on.
 public class PlayerTests : IDisposable {
   readonly LocalServer http;
   readonly string url;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 1-3: boot, reading a comic, the test run.
+// Boot, reading a comic, the test run.
 public class ReadingTests {
   [Fact]
   public void BootShowsProgressLoadsMainThenRemovesTheLoader() {
