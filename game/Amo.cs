@@ -101,25 +101,25 @@ public class Amo : MonoBehaviour
 	
 	private void render ()
 	{
-		int cnt = 0;
+		int index = 0;
 		foreach (UIToggle bullet in bullets)
 		{
-			updateColor (bullet, cnt);
-			bullet.value = cnt < amoCnt; 
-			cnt++;
+			updateColor (bullet, index);
+			bullet.value = index < amoCnt; 
+			index++;
 		}
 	}
 	
-	private void updateColor (UIToggle bullet, int cnt)
+	private void updateColor (UIToggle bullet, int index)
 	{
-		Color clr1 = bullet.activeSprite.color;
+		Color spriteColor = bullet.activeSprite.color;
 		// The highlighted bullet is the next one to fire, and only when no reload is pending;
 		// alpha is kept from the sprite.
-		Color clr2 = ((cnt == amoCnt-1) && !reloadRequired) ? Color.green : Color.white;
+		Color color = ((index == amoCnt-1) && !reloadRequired) ? Color.green : Color.white;
 		
-		clr2.a = clr1.a;
+		color.a = spriteColor.a;
 		
-		bullet.activeSprite.color = clr2;
+		bullet.activeSprite.color = color;
 	}
 	
 	void Update () 

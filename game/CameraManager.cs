@@ -46,7 +46,7 @@ public class CameraManager : MonoBehaviour
         get { return mainCamera; }
     }
 
-    public bool isMainCamera
+    public bool hasMainCamera
     {
         get { return mainCamera != null; }
     }

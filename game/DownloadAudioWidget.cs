@@ -22,8 +22,8 @@ public class DownloadAudioWidget : EndOfFrame {
 	private string context;
 	private PlaylistItem parent;
 	private Hashtable bundle;
-	private string issueUrl;
-	private int issueVersion;
+	private string audioUrl;
+	private int audioVersion;
 	private AssetBundle downloadedBundle;
 
 	/// <summary>
@@ -35,8 +35,8 @@ public class DownloadAudioWidget : EndOfFrame {
 		this.parent = parent;
 		this.bundle = bundle;
 
-		this.issueUrl = (string)bundle["url"];
-		this.issueVersion = (int)bundle["version"];
+		this.audioUrl = (string)bundle["url"];
+		this.audioVersion = (int)bundle["version"];
 
 		initItemState();
 	}
@@ -218,7 +218,7 @@ public class DownloadAudioWidget : EndOfFrame {
 	}
 		
 	public bool isCached() {
-		return DownloadAudio.isCached(issueUrl, issueVersion);
+		return DownloadAudio.isCached(audioUrl, audioVersion);
 	}
 
 	/// <summary>
@@ -233,11 +233,11 @@ public class DownloadAudioWidget : EndOfFrame {
 
 		Debug.Log(string.Format("LoadClipAsync: {0} load from cache", parent.songName));
 
-		var www = new WWW(Utils.LocalFileUri(WWWCache.UrlToCachePath(issueUrl)));
+		var www = new WWW(Utils.LocalFileUri(WWWCache.UrlToCachePath(audioUrl)));
 		yield return www;
 		var clip = www.GetAudioClip(false, true, PlaylistManager.getActivePlatformAudioType());
 		if (clip == null) { 
-			Debug.LogError(string.Format("Null AudioClip for url:{0} ver:{1}", issueUrl, issueVersion));
+			Debug.LogError(string.Format("Null AudioClip for url:{0} ver:{1}", audioUrl, audioVersion));
 			www.Dispose();
 			yield break;
 		}

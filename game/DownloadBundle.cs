@@ -51,15 +51,15 @@ public class DownloadBundle : AbstractDownloadConfig {
 	/// </summary>
 	public override WWW initDownload() {
 		var cachePath = WWWCache.UrlToCachePath(url);
-		bool hasCache = WWWCache.HasCachePath(cachePath);
-		bool markAsUsed = Caching.MarkAsUsed(Utils.LocalFileUri(cachePath), version);
+		bool inTempCache = WWWCache.HasCachePath(cachePath);
+		bool inCache = Caching.MarkAsUsed(Utils.LocalFileUri(cachePath), version);
 
 		Debug.Log(string.Format("INIT DOWNLOAD: {0}@{1} fromCache: {2} [temp:{3}/cache:{4}]",
-			url, version, (hasCache || markAsUsed), hasCache, markAsUsed));
+			url, version, (inTempCache || inCache), inTempCache, inCache));
 		    
 		// Return the WWW object.
-		if (hasCache || markAsUsed) { // First, check on the temporary cache to load right away
-			if (markAsUsed && hasCache) {
+		if (inTempCache || inCache) { // First, check on the temporary cache to load right away
+			if (inCache && inTempCache) {
 				WWWCache.DeleteCache(url); // Make sure to clean tmp! 
 			}
 

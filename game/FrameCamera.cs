@@ -61,7 +61,7 @@ public class FrameCamera : FrameObject {
     cameraManager = CameraManager.Get;
     isCamera = true;
     camera.depth = 0;
-    gameObject.SetActive(!cameraManager.isMainCamera);
+    gameObject.SetActive(!cameraManager.hasMainCamera);
     if (gameObject.activeSelf) gameObject.AddComponent<AudioListener>();
   }
 }

@@ -46,8 +46,8 @@ public class FrameContainer : List<FrameObject> {
 
     set {
       enabled = value;
-      foreach (FrameObject foreachData in this) {
-        if (foreachData) foreachData.Enabled = enabled;
+      foreach (FrameObject frameObject in this) {
+        if (frameObject) frameObject.Enabled = enabled;
       }
     }
   }
@@ -57,10 +57,10 @@ public class FrameContainer : List<FrameObject> {
     set {
       enabled = true;
       isReversedAnimation = value;
-      foreach (FrameObject foreachData in this) {
-        if (foreachData) {
-          foreachData.reverseAnimation = value;
-          foreachData.Enabled = true;
+      foreach (FrameObject frameObject in this) {
+        if (frameObject) {
+          frameObject.reverseAnimation = value;
+          frameObject.Enabled = true;
         }
       }
     }
@@ -71,9 +71,9 @@ public class FrameContainer : List<FrameObject> {
   #region methods
 
   public void rewindAnimation(bool isReversed) {
-    foreach (FrameObject foreachData in this) {
-      if (foreachData) {
-        foreachData.rewindAnimation(isReversed);
+    foreach (FrameObject frameObject in this) {
+      if (frameObject) {
+        frameObject.rewindAnimation(isReversed);
       }
     }
   }
@@ -82,18 +82,18 @@ public class FrameContainer : List<FrameObject> {
     // Iterates a copy so the loop survives changes to the list made during reset.
     var array = new FrameObject[Count];
     CopyTo(array);
-    foreach (FrameObject foreachData in array) {
-      if (foreachData) {
-        foreachData.resetAnimation(time, isNormilzed);
+    foreach (FrameObject frameObject in array) {
+      if (frameObject) {
+        frameObject.resetAnimation(time, isNormilzed);
       }
     }
   }
 
   public void pause(bool isPause, float time = -1) {
     enabled = !isPause;
-    foreach (FrameObject foreachData in this) {
-      if (foreachData) {
-        foreachData.pause(isPause, time);
+    foreach (FrameObject frameObject in this) {
+      if (frameObject) {
+        frameObject.pause(isPause, time);
       }
     }
   }
@@ -108,9 +108,9 @@ public class FrameContainer : List<FrameObject> {
   /// Unsubscribes before clearing so removed objects no longer touch the counter.
   /// </summary>
   public void ClearFrame() {
-    foreach (FrameObject foreachData in this) {
-      if (foreachData)
-        foreachData.onPlayAnimationStatusChange -= onPlayAnimationStatusChange;
+    foreach (FrameObject frameObject in this) {
+      if (frameObject)
+        frameObject.onPlayAnimationStatusChange -= onPlayAnimationStatusChange;
     }
     Clear();
   }

@@ -52,14 +52,14 @@ public class FrameObject : MonoBehaviour {
       reverseAnimation = false;
       animation.Play();
       AnimationState state = animation[animation.clip.name];
-      bool en = state.enabled;
+      bool wasEnabled = state.enabled;
       state.enabled = true;
       if (isNormilzed)
         state.normalizedTime = time;
       else
         state.time = time;
       animation.Sample();
-      state.enabled = en;
+      state.enabled = wasEnabled;
     } else sendPlayStatus = true;
   }
 

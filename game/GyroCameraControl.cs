@@ -13,8 +13,8 @@ public class GyroCameraControl : MonoBehaviour
 	public Vector2 clambX = new Vector2 (-50, 50); // To limit the amplitude of the motion
 	public Vector2 clambY = new Vector2 (-20, 20); 
 
-	private bool gyroBool;
-	private bool accBool;
+	private bool hasGyro;
+	private bool hasAccelerometer;
 	private Gyroscope gyro;
 	private Transform parentTransform;
 	private Vector3 angleInit;
@@ -80,18 +80,18 @@ public class GyroCameraControl : MonoBehaviour
 
 
 
-		gyroBool =  SystemInfo.supportsGyroscope;
-		accBool = SystemInfo.supportsAccelerometer;
+		hasGyro =  SystemInfo.supportsGyroscope;
+		hasAccelerometer = SystemInfo.supportsAccelerometer;
 
 
 		// With neither sensor, calibration is skipped and nothing moves the camera.
-		if (gyroBool) 
+		if (hasGyro) 
 		{
 			gyro = (Input.gyro);
 			gyro.enabled = true;
 			InitCalibration (camParent);
 		} 
-		else if (accBool) 
+		else if (hasAccelerometer) 
 		{
 			InitCalibration (camParent);
 
@@ -119,9 +119,9 @@ public class GyroCameraControl : MonoBehaviour
 	/// </summary>
 	public void updateRotationRate ()
 	{
-		if (gyroBool)
+		if (hasGyro)
 			rotationRate = gyro.rotationRate;
-		else if (accBool)
+		else if (hasAccelerometer)
 			rotationRate = Input.acceleration;
 
 	}
@@ -131,7 +131,7 @@ public class GyroCameraControl : MonoBehaviour
 
 		// Update only acts when a gyroscope exists, so an accelerometer-only device never moves
 		// the camera here.
-		if (gyroBool && this.gameObject.camera.enabled) 
+		if (hasGyro && this.gameObject.camera.enabled) 
 		{
 
 			if (linearMotion == false)

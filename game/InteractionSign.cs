@@ -11,11 +11,11 @@ public class InteractionSign : InteractionBase
     public FrameObject error;
     public GameObject trailPrefab;
 
-    TimedTrailRenderer trailRendered;
+    TimedTrailRenderer trailRenderer;
     protected void Awake()
     {
 
-        trailRendered = trailPrefab.GetComponent<TimedTrailRenderer>();
+        trailRenderer = trailPrefab.GetComponent<TimedTrailRenderer>();
 
         //default hide
         if (ok)
@@ -77,13 +77,13 @@ public class InteractionSign : InteractionBase
 
         // Error appears only after 0.1 s, giving a recognised gesture time to cancel it.
         Invoke("showError", 0.1f);
-        trailRendered.enabled = false;
+        trailRenderer.enabled = false;
     }
 
     private void OnFingerDown(FingerDownEvent e)
     {
         hideError();
-        trailRendered.enabled = true;
+        trailRenderer.enabled = true;
 
     }
     private void OnFingerMove(FingerMotionEvent e)

@@ -200,10 +200,10 @@ public class InteractionSwipe : InteractionBase
     private void OnSwipeHorizontalBackward(SwipeGesture gesture)
     {
         Debug.Log("OnSwipeHorizontalBackward@InteractionSwipe:" + gesture.Direction);
-        // Despite the variable name, the mask holds the rightward directions, which step back.
-        FingerGestures.SwipeDirection left = FingerGestures.SwipeDirection.Right | FingerGestures.SwipeDirection.UpperRightDiagonal | FingerGestures.SwipeDirection.LowerRightDiagonal;
+        // The rightward directions step back.
+        FingerGestures.SwipeDirection right = FingerGestures.SwipeDirection.Right | FingerGestures.SwipeDirection.UpperRightDiagonal | FingerGestures.SwipeDirection.LowerRightDiagonal;
 
-        if ((gesture.Direction & left) != 0)
+        if ((gesture.Direction & right) != 0)
         {
             cameraManager.MainCamera.onSwipe -= OnSwipeHorizontalBackward;
             cameraManager.MainCamera.onTap -= OnTapForward;

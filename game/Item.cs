@@ -51,9 +51,9 @@ public abstract class Item : MonoBehaviour, IItem {
         if (i >= downloadIssueWidgets.Count) break;
 
         var bundle = (Hashtable) bundles[i];
-        var bundleBehindCollider = downloadIssueWidgets[i];
+        var widget = downloadIssueWidgets[i];
         string bundleName = name + "_" + i;
-        bundleBehindCollider.init(bundleName, this, bundle);
+        widget.init(bundleName, this, bundle);
       }
     }
 

@@ -146,12 +146,12 @@ public class MainCamera : MonoBehaviour
 		// from its full length.
 		if(time == 0) time = bindedCamera.getAnimationLength();
 		
-		FrameCheckpoints fcc = ComicSettingsManager.Settings.checkpoints.Find(item => item.frameName == frameName);
-		if(fcc!=null){
+		FrameCheckpoints frameCheckpoints = ComicSettingsManager.Settings.checkpoints.Find(item => item.frameName == frameName);
+		if(frameCheckpoints!=null){
 			if(isForward)
-				c = fcc.getNext(time, checkPointBuffer);
+				c = frameCheckpoints.getNext(time, checkPointBuffer);
 			else
-				c = fcc.getPrev(time, checkPointBuffer);
+				c = frameCheckpoints.getPrev(time, checkPointBuffer);
 		}
 		
 		
@@ -166,9 +166,9 @@ public class MainCamera : MonoBehaviour
 		float time = bindedCamera.getAnimationTime();
 		if(time == 0) time = bindedCamera.getAnimationLength();
 		
-		FrameCheckpoints fcc = ComicSettingsManager.Settings.checkpoints.Find(item => item.frameName == frameName);
-		if(fcc!=null)
-			c = fcc.getCurrent(time, 0f);
+		FrameCheckpoints frameCheckpoints = ComicSettingsManager.Settings.checkpoints.Find(item => item.frameName == frameName);
+		if(frameCheckpoints!=null)
+			c = frameCheckpoints.getCurrent(time, 0f);
 		
 		// Returns -1 when the frame has no checkpoints or none is current, distinct from a valid
 		// time of 0.
@@ -184,9 +184,9 @@ public class MainCamera : MonoBehaviour
 		// sits exactly at the end.
 		float time = bindedCamera.getAnimationLength() + 1.0f;
 		
-		FrameCheckpoints fcc = ComicSettingsManager.Settings.checkpoints.Find(item => item.frameName == frameName);
-		if(fcc!=null)
-			c = fcc.getPrev(time, 0f);
+		FrameCheckpoints frameCheckpoints = ComicSettingsManager.Settings.checkpoints.Find(item => item.frameName == frameName);
+		if(frameCheckpoints!=null)
+			c = frameCheckpoints.getPrev(time, 0f);
 		
 		
 		float next_time = c!=null?  c.time : 0f;

@@ -39,10 +39,10 @@ public class MouseCameraControl : MonoBehaviour
         float factor;
         // The lerp factor is step / distance, so the camera moves about speed × deltaTime units
         // per frame no matter how far away the target is.
-        float accuracy = Time.deltaTime * speed;
+        float step = Time.deltaTime * speed;
         distanceToMouse = Vector3.Distance(transform.localPosition, position);
         if (distanceToMouse != 0f)
-            factor = accuracy/distanceToMouse;
+            factor = step/distanceToMouse;
         else
             factor = 0f;
         

@@ -30,7 +30,7 @@ public class PlaylistManager : EndOfFrame {
 	public TextAsset itemTextAssetAndroid;
 	public TextAsset itemTextAssetIPhone;
 
-	private MasterAudio.Playlist pl;
+	private MasterAudio.Playlist playlist;
 	private List<PlaylistItem> playlistItems = new List<PlaylistItem>();
 	private ArrayList clips;
 	private State currState = State.Paused;
@@ -80,15 +80,15 @@ public class PlaylistManager : EndOfFrame {
 		// length.
 		clips = (ArrayList) platformData["clips"];
 
-		pl = MasterAudio.GrabPlaylist(playlistName, false);
-		if (pl == null) {
-			pl = new MasterAudio.Playlist();
-			pl.playlistName = playlistName;
-			MasterAudio.CreatePlaylist(pl);
+		playlist = MasterAudio.GrabPlaylist(playlistName, false);
+		if (playlist == null) {
+			playlist = new MasterAudio.Playlist();
+			playlist.playlistName = playlistName;
+			MasterAudio.CreatePlaylist(playlist);
 		}
 		// Override mode with a crossfade time of zero means track changes cut over with no fade.
-		pl.crossfadeMode = MasterAudio.Playlist.CrossfadeTimeMode.Override;
-		pl.crossFadeTime = 0f;
+		playlist.crossfadeMode = MasterAudio.Playlist.CrossfadeTimeMode.Override;
+		playlist.crossFadeTime = 0f;
 		MasterAudio.ChangePlaylistByName(playlistName, true);
 		controller.loopPlaylist = true;
 		controller.isAutoAdvance = true;
@@ -134,7 +134,7 @@ public class PlaylistManager : EndOfFrame {
 	}
 
 	void CreatePlaylist () {
-		pl.MusicSettings.Clear();
+		playlist.MusicSettings.Clear();
 		playlistItems.Clear();
 		// The song index matches the row index, which BeginPlayNextSong depends on when it indexes
 		// playlistItems.
@@ -143,7 +143,7 @@ public class PlaylistManager : EndOfFrame {
 			Hashtable bundle = (Hashtable) clips[i];
 			setting.songName = (String) bundle["name"];
 			setting.songIndex = i;
-			pl.MusicSettings.Add(setting);
+			playlist.MusicSettings.Add(setting);
 			
 			GameObject go = NGUITools.AddChild(grid, itemPrefab);
 			go.name = string.Format("Item-{0:00}", i);
@@ -195,7 +195,7 @@ public class PlaylistManager : EndOfFrame {
 	}
 
 	MusicSetting FindMusicSettings(String songName) {
-		foreach(MusicSetting setting in pl.MusicSettings) {
+		foreach(MusicSetting setting in playlist.MusicSettings) {
 			if (setting.songName == songName) {
 				return setting;
 			}                              
@@ -341,7 +341,7 @@ public class PlaylistManager : EndOfFrame {
 	}
 
 	int BeginPlayNextSong (MasterAudio.Playlist currentPlaylist, int index) {
-		if (currentPlaylist.playlistName != pl.playlistName) {
+		if (currentPlaylist.playlistName != playlist.playlistName) {
 			return index;
 		}
 		AudioClip currClip = controller.CurrentPlaylistClip;
@@ -351,7 +351,7 @@ public class PlaylistManager : EndOfFrame {
 		Debug.Log("BeginPlayNextSong: " + index);
 
 		// avoid playing any left over empty songs
-		if (index >= pl.MusicSettings.Count) {
+		if (index >= playlist.MusicSettings.Count) {
 			index = 0;
 		}
 		int attemptIndex = index;
@@ -370,7 +370,7 @@ public class PlaylistManager : EndOfFrame {
 		if (clipToRemove == null) {
 			return false;
 		}
-		foreach(MusicSetting setting in pl.MusicSettings) {
+		foreach(MusicSetting setting in playlist.MusicSettings) {
 			if (setting.clip == clipToRemove) {
 				// Only the first setting with this clip is cleared; a true return tells the
 				// controller it was found.
@@ -411,8 +411,8 @@ public class PlaylistManager : EndOfFrame {
 		StartCoroutine(item.downloadAudioWidget.LoadClipAsync(setting, controller));
 	}
 
-	bool EmptyClipCompare (MusicSetting obj, string clipName) {
-		return obj.songName == clipName;
+	bool EmptyClipCompare (MusicSetting setting, string clipName) {
+		return setting.songName == clipName;
 	}
 
 	public void OnClickDownloadAll() {

@@ -24,7 +24,7 @@ public class ShootInteraction : InteractionBase
     public AudioClip failClip;
     public GameObject trailPrefab;
 
-    private TimedTrailRenderer trailRendered;
+    private TimedTrailRenderer trailRenderer;
 
     public float failDelay = 4f;
     public float winDelay = 2f;
@@ -42,7 +42,7 @@ public class ShootInteraction : InteractionBase
     {
         selfShakeTarget = GetComponent<ShakeObject>();
         // trailPrefab must be assigned, or Awake throws.
-        trailRendered = trailPrefab.GetComponent<TimedTrailRenderer>(); 
+        trailRenderer = trailPrefab.GetComponent<TimedTrailRenderer>(); 
     }
 
 	// Update is called once per frame
@@ -129,13 +129,13 @@ public class ShootInteraction : InteractionBase
     {
         // checkOnly gives hits + 1 without changing anything; otherwise hits is incremented. With
         // HitsToWin 3, the third hit wins.
-        int tmpHit;
+        int hitCount;
         if (checkOnly)
-           tmpHit = hits + 1;
+           hitCount = hits + 1;
           else
-           tmpHit = ++hits;
+           hitCount = ++hits;
 
-        return HitsToWin <= tmpHit;
+        return HitsToWin <= hitCount;
     }
 
     private void OnSwipeSkip(SwipeGesture gesture)
@@ -198,12 +198,12 @@ public class ShootInteraction : InteractionBase
 
     void OnFingerUp(FingerUpEvent e)
     {
-        trailRendered.enabled = false; 
+        trailRenderer.enabled = false; 
     }
 
     void OnFingerDown(FingerDownEvent e)
     {
-        trailRendered.enabled = true; ;
+        trailRenderer.enabled = true; ;
     }
 
     void OnFingerMove(FingerMotionEvent e)

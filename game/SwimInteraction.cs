@@ -18,7 +18,7 @@ public class SwimInteraction : InteractionBase {
 	public float decayTime 												= 10f;
 
 	private float time													= 0;
-	private float capturingStart 										= 0f;
+	private float capturedTime 											= 0f;
 	private MainCamera mainCamera;
 	public UISpringPanel gameOverPanel;
 	public UISpringPanel restartPanel;
@@ -29,7 +29,7 @@ public class SwimInteraction : InteractionBase {
 		isCapturing 													= false;
 		// The same timer counts toward dieTime and is cleared each time the object is enabled
 		// again.
-		capturingStart													= time = 0;
+		capturedTime													= time = 0;
 	}
 
 	// Update is called once per frame
@@ -44,7 +44,7 @@ public class SwimInteraction : InteractionBase {
 	{
 		suspendDeath													= false;
 		isCapturing 													= false;
-		capturingStart 													= time = 0;
+		capturedTime 													= time = 0;
 		restartPanel.colapse();
 		gameOverPanel.colapse();
 

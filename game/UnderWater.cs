@@ -11,18 +11,18 @@ public class UnderWater : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		float[] z 												= new float[4];
+		float[] channels 										= new float[4];
 
-		//Declares and initializes array z of length 4
-		z[0]                                                    = underWaterColor.r * 255;
+		//Declares and initializes array channels of length 4
+		channels[0]                                             = underWaterColor.r * 255;
 		// Example: 0.65 times 255 gives 165.75, so the values logged are not rounded to whole
 		// numbers.
-		z[1]                                                    = underWaterColor.g * 255;
-		z[2]                                                    = underWaterColor.b * 255;
-		z[3]                                                    = underWaterColor.a;
+		channels[1]                                             = underWaterColor.g * 255;
+		channels[2]                                             = underWaterColor.b * 255;
+		channels[3]                                             = underWaterColor.a;
 
-		//Displays array z elements
-		Debug.Log(z[0] + " " + z[1] + " " + z[2] + " " + z[3] + " ");
+		//Displays array channels elements
+		Debug.Log(channels[0] + " " + channels[1] + " " + channels[2] + " " + channels[3] + " ");
 	}
 
 	// Update is called once per frame

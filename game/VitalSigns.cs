@@ -18,7 +18,7 @@ public class VitalSigns : MonoBehaviour {
 	public float decayTime 												= 10f;
 
 	private float time													= 0;
-	private float capturingStart 										= 0f;
+	private float capturedTime 											= 0f;
 	private MainCamera mainCamera;
 	public UISpringPanel gameOverPanel;
 	public UISpringPanel capturePanel;
@@ -32,7 +32,7 @@ public class VitalSigns : MonoBehaviour {
 		isCapturing 													= false;
 		// Unlike SwimInteraction this reset runs only in Start, so disabling and re-enabling the
 		// object keeps the old timers.
-		capturingStart													= time = 0;
+		capturedTime													= time = 0;
 	}
 	
 	// Update is called once per frame
@@ -45,7 +45,7 @@ public class VitalSigns : MonoBehaviour {
 	{
 		suspendDeath													= false;
 		isCapturing 													= false;
-		capturingStart 													= time = 0;
+		capturedTime 													= time = 0;
 		restartPanel.colapse();
 		gameOverPanel.colapse();
 
@@ -64,12 +64,12 @@ public class VitalSigns : MonoBehaviour {
 	{
 		if (isCapturing && !suspendDeath) 
 		{
-			capturingStart 												+= Time.deltaTime;
+			capturedTime 												+= Time.deltaTime;
 			// Example: with capturingTime 5, after 2.5 seconds inside the trigger the slider reads
 			// 0.5.
-			captureProgress.sliderValue = Mathf.Clamp01(capturingStart / capturingTime);
+			captureProgress.sliderValue = Mathf.Clamp01(capturedTime / capturingTime);
 
-			// Clamp01 returns exactly 1 once capturingStart reaches capturingTime, so the equality
+			// Clamp01 returns exactly 1 once capturedTime reaches capturingTime, so the equality
 			// test is reached.
 			if (captureProgress.sliderValue == 1)
 				OnCaptureDone();
@@ -78,10 +78,10 @@ public class VitalSigns : MonoBehaviour {
 		{
 			// Decay is scaled by capturingTime over decayTime, so a full bar drains in decayTime
 			// seconds: 10 with the defaults.
-			capturingStart 												-= Time.deltaTime * (capturingTime / decayTime);
-			captureProgress.sliderValue = Mathf.Clamp01(capturingStart / capturingTime);
+			capturedTime 												-= Time.deltaTime * (capturingTime / decayTime);
+			captureProgress.sliderValue = Mathf.Clamp01(capturedTime / capturingTime);
 
-			// capturingStart can go below zero here, so the next capture starts slightly behind.
+			// capturedTime can go below zero here, so the next capture starts slightly behind.
 			if (captureProgress.sliderValue == 0)
 				capturePanel.colapse();
 		}
