@@ -12,7 +12,7 @@ public class Aim : MonoBehaviour
 	private Renderer mRender;
 	private Vector2 targetPos;
 	private Vector3 mRot = Vector3.zero;
-	private Vector2 orginPos = (Vector2)new Vector3(0.5f, 0.5f);
+	private Vector2 orginPos = new Vector2(0.5f, 0.5f);
 	private Vector2 zeroAnglePos = new Vector2(0.5f, 0);
  	private bool isMarkerVisible = true;			
 			

@@ -128,7 +128,7 @@ public class DynamicLocalization : MonoBehaviour {
 
     if (dict != null && dict.Count > 0) {
       mDictionary = mDictionary
-        .Concat<KeyValuePair<string, string>>(dict)
+        .Concat(dict)
         .GroupBy(d => d.Key)
         .ToDictionary(d => d.Key, d => d.First().Value);
     }

@@ -27,9 +27,8 @@ public class FrameObject : MonoBehaviour {
   // Use this for initialization
   protected void Awake() {
     // Registers only when a Main Camera exists; otherwise the object stays out of the buffer.
-    if ((GameObject.Find("Main Camera") != null)) {
-      FrameBuffer frameBuffer = FrameBuffer.Get;
-      frameBuffer.Register(this);
+    if (GameObject.Find("Main Camera") != null) {
+      FrameBuffer.Get.Register(this);
       resetAnimation();
     }
   }

@@ -32,12 +32,12 @@ public class LocalizedMaterial : MonoBehaviour
 		rendererObj = gameObject.renderer;
 		mStarted = true;
 		if (DynamicLocalization.instance != null) Localize();
-		DynamicLocalization.onLocalize += new DynamicLocalization.OnLocalizeHandler(OnLocalize);
+		DynamicLocalization.onLocalize += OnLocalize;
 	}
 	
 	void OnDestroy ()
 	{
-		DynamicLocalization.onLocalize -= new DynamicLocalization.OnLocalizeHandler(OnLocalize);
+		DynamicLocalization.onLocalize -= OnLocalize;
 	}
 	
 	/// <summary>

@@ -78,7 +78,7 @@ public class MenuManager : MonoBehaviour
 		NGUITools.SetActive (navigationProgress.gameObject, false);
 		
 		navigationProgress.Clear();
-		NGUITools.SetActive (titleLabel, true && Utils.IsTablet ());
+		NGUITools.SetActive (titleLabel, Utils.IsTablet ());
 		
 		indicatorManager.Hide ();
 	}
@@ -100,7 +100,7 @@ public class MenuManager : MonoBehaviour
 		NGUITools.SetActive (navigationProgress.gameObject, false);
 		navigationProgress.Clear();
 		
-		NGUITools.SetActive (titleLabel, true && Utils.IsTablet ());
+		NGUITools.SetActive (titleLabel, Utils.IsTablet ());
 		indicatorManager.Hide ();
 		ignore = false;
 	}

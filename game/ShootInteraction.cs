@@ -203,7 +203,7 @@ public class ShootInteraction : InteractionBase
 
     void OnFingerDown(FingerDownEvent e)
     {
-        trailRenderer.enabled = true; ;
+        trailRenderer.enabled = true;
     }
 
     void OnFingerMove(FingerMotionEvent e)

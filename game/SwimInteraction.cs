@@ -101,8 +101,8 @@ public class SwimInteraction : InteractionBase {
 		{
 			// A new delegate is built for each handler; removal in Unbind works because delegates
 			// to the same method and target compare equal.
-			mainCamera.onTap											+= new MainCamera.OnTapHandler (OnTapToReset);
-			mainCamera.onSwipe											+= new MainCamera.OnSwipeHandler(OnSwipeSwim);
+			mainCamera.onTap											+= OnTapToReset;
+			mainCamera.onSwipe											+= OnSwipeSwim;
 		}
 	}
 
@@ -117,8 +117,8 @@ public class SwimInteraction : InteractionBase {
 	{
 		if (mainCamera)
 		{
-			mainCamera.onTap											-= new MainCamera.OnTapHandler (OnTapToReset);
-			mainCamera.onSwipe											-= new MainCamera.OnSwipeHandler(OnSwipeSwim);
+			mainCamera.onTap											-= OnTapToReset;
+			mainCamera.onSwipe											-= OnSwipeSwim;
 		}
 	}
 

@@ -293,9 +293,7 @@ public class Timeline : MonoBehaviour
             contentItem.name = (string)itemData["id"] + "_content";
         }
 
-        GameObject newItem;
-
-        newItem = NGUITools.AddChild(items.gameObject, prefab);
+        GameObject newItem = NGUITools.AddChild(items.gameObject, prefab);
         newItem.SetActive(true);
 
         IItem item = null;
@@ -314,8 +312,8 @@ public class Timeline : MonoBehaviour
     }
 
     /// <summary>
-    /// Uses the current side flag without flipping it, so a description matches the side given to
-    /// the last item.
+    /// Uses the current side flag without flipping it, so a description takes the side opposite the
+    /// last item's.
     /// </summary>
     public void addDescription(Hashtable itemData, Texture2D cover = null, bool isTablet = true)
     {   

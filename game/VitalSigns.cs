@@ -122,8 +122,8 @@ public class VitalSigns : MonoBehaviour {
 		
 		if (mainCamera) 
 		{
-			mainCamera.onTap											+= new MainCamera.OnTapHandler (OnTapToReset);
-			mainCamera.onSwipe											+= new MainCamera.OnSwipeHandler(OnSwipeSkip);
+			mainCamera.onTap											+= OnTapToReset;
+			mainCamera.onSwipe											+= OnSwipeSkip;
 		}
 	}
 
@@ -134,8 +134,8 @@ public class VitalSigns : MonoBehaviour {
 
 		if (mainCamera)
 		{
-			mainCamera.onTap											-= new MainCamera.OnTapHandler (OnTapToReset);
-			mainCamera.onSwipe											-= new MainCamera.OnSwipeHandler (OnSwipeSkip);
+			mainCamera.onTap											-= OnTapToReset;
+			mainCamera.onSwipe											-= OnSwipeSkip;
 		}
 	}
 
