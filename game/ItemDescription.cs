@@ -17,7 +17,7 @@ public class ItemDescription : MonoBehaviour {
   /// above.
   /// </summary>
   public void init(Hashtable itemData, Texture2D cover, bool isRight, bool isTablet = true) {
-    setupPosition(isTablet, isRight);
+    setupPosition(timelineHorizontalLeft, timelineHorizontalRight, body, isTablet, isRight);
     name = (string) itemData[@"id"] + "-description";
 
     if (cover && coverImage) {
@@ -35,7 +35,7 @@ public class ItemDescription : MonoBehaviour {
     dl.Add("English", name, (string)description[@"en"]);
   }
 
-  private void setupPosition(bool isTablet, bool isRight) {
+  internal static void setupPosition(UISprite timelineHorizontalLeft, UISprite timelineHorizontalRight, Transform body, bool isTablet, bool isRight) {
     if (isTablet) {
       NGUITools.SetActive(timelineHorizontalLeft.gameObject, isRight);
       NGUITools.SetActive(timelineHorizontalRight.gameObject, !isRight);

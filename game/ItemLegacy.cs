@@ -24,7 +24,7 @@ public class ItemLegacy : Item, IDownloadIssue {
 		this.name = (string)itemData["id"];
 		this.timeline = timeline;
 		this.bundles = (ArrayList)itemData["bundles"] ?? new ArrayList();
-		setupPosition(isTablet, isRight);
+		ItemDescription.setupPosition(timelineHorizontalLeft, timelineHorizontalRight, body, isTablet, isRight);
 
 		if (cover && coverImage) {
 			coverImage.mainTexture = cover;
@@ -153,18 +153,5 @@ public class ItemLegacy : Item, IDownloadIssue {
 
 	public float getCacheItemProgress() {
 		return PlayerPrefs.GetFloat(name, 0f);
-	}
-
-	/// <summary>As ItemDescription: the right side mirrors the body on tablets; phones centre it.</summary>
-	private void setupPosition(bool isTablet, bool isRight) {
-		if (isTablet) {
-			NGUITools.SetActive(timelineHorizontalLeft.gameObject, isRight);
-			NGUITools.SetActive(timelineHorizontalRight.gameObject, !isRight);
-		}
-		if (isRight || !isTablet) {
-			Vector3 localPosition = body.localPosition;
-			localPosition.x = isTablet ? -localPosition.x : 0;
-			body.localPosition = localPosition;
-		}
 	}
 }
